@@ -360,7 +360,9 @@ namespace VideoWallDesigner
 
                 _selectPanelInfo.ArtWallTitle = DefaultName;
 
-                _canvas = new VWCanvas(0, 0, 0, 0, "")
+                // A default wall size, so the grid shows and the markers start at its centre;
+                // Art Wall Configuration or Open resizes it.
+                _canvas = new VWCanvas(0, 0, 1920, 1080, "")
                 {
                     Angle = 0,
                     BorderThickness = new Thickness(0),
@@ -1147,7 +1149,7 @@ namespace VideoWallDesigner
                 List<REFERENCE_COORDINATE_INFO> rclist = new List<REFERENCE_COORDINATE_INFO>();
                 // A loader error leaves the current layout untouched; only a successful load
                 // replaces it.
-                if (VideoWallAPP.getInstance().loadShapeTemplate(filePath, ref shape, ref plist, ref rclist) != VWSDK.VWSDKError.VW_RETURN.VW_RET_SUCCESS)
+                if (VideoWallAPP.getInstance().loadShapeTemplate(filePath, ref shape, ref plist, ref rclist) != VWSDKError.VW_RETURN.SMIVW_SUCCESS)
                 {
                     if(language == "EN")
                         CustomMessageBox.Show(this, "Open file error!");
@@ -1379,7 +1381,7 @@ namespace VideoWallDesigner
 
 
             if (VideoWallAPP.getInstance().addShapeTemplate(filePath, shape, plist, rclist)
-                    == VWSDK.VWSDKError.VW_RETURN.VW_RET_SUCCESS)
+                    == VWSDKError.VW_RETURN.SMIVW_SUCCESS)
             {
                 // The path is adopted only when the SDK reports success; this is how Save As
                 // changes the target of later saves.
@@ -1646,10 +1648,11 @@ namespace VideoWallDesigner
         #region 校准缝隙
         /// <summary>
         /// 校准屏幕边缘间隙
+        /// Click of the Adsorption button.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void NarrowGap(object sender, MouseButtonEventArgs e)
+        private void NarrowGap(object sender, RoutedEventArgs e)
         {            
             if (WorkingArea.SelectedItems.Count > 1)
             {
@@ -1900,7 +1903,7 @@ namespace VideoWallDesigner
                 }
                 else
                 {
-                    _previewImage = new VWCanvas(0, 0, 0, 0, "")
+                    _previewImage = new VWCanvas(0, 0, _canvas.Width, _canvas.Height, "")
                     {
                         Angle = 0,
                         BorderThickness = new Thickness(0),
@@ -1986,7 +1989,7 @@ namespace VideoWallDesigner
                         }
                     }
                     g.CompositingMode = CompositingMode.SourceOver;
-                    _previewPart = new VWCanvas(0, 0, 0, 0, "")
+                    _previewPart = new VWCanvas(0, 0, _canvas.Width, _canvas.Height, "")
                     {
                         Angle = 0,
                         BorderThickness = new Thickness(0),
@@ -2025,7 +2028,7 @@ namespace VideoWallDesigner
                         }
                     }
                     g.CompositingMode = CompositingMode.SourceOver;
-                    _previewPart = new VWCanvas(0, 0, 0, 0, "")
+                    _previewPart = new VWCanvas(0, 0, _canvas.Width, _canvas.Height, "")
                     {
                         Angle = 0,
                         BorderThickness = new Thickness(0),
@@ -2088,7 +2091,7 @@ namespace VideoWallDesigner
                 panel.Layer = layer;
                 WorkingArea.Items.Add(panel);
                 var el = WorkingArea.ItemContainerGenerator.ContainerFromItem(panel) as FrameworkElement;
-                if (el != null) el.SetValue(Panel.ZIndexProperty, layer);
+                if (el != null) el.SetValue(System.Windows.Controls.Panel.ZIndexProperty, layer);
             }
 
         }
@@ -2104,7 +2107,7 @@ namespace VideoWallDesigner
                 panel.Layer = layer;
                 WorkingArea.Items.Add(panel);
                 var el = WorkingArea.ItemContainerGenerator.ContainerFromItem(panel) as FrameworkElement;
-                if (el != null) el.SetValue(Panel.ZIndexProperty, layer);
+                if (el != null) el.SetValue(System.Windows.Controls.Panel.ZIndexProperty, layer);
             }
 
         }
@@ -2118,7 +2121,7 @@ namespace VideoWallDesigner
                 previewImage.Layer = layer;
                 WorkingArea.Items.Add(previewImage);
                 var el = WorkingArea.ItemContainerGenerator.ContainerFromItem(previewImage) as FrameworkElement;
-                if (el != null) el.SetValue(Panel.ZIndexProperty, layer);
+                if (el != null) el.SetValue(System.Windows.Controls.Panel.ZIndexProperty, layer);
             }
 
         }
@@ -2137,7 +2140,7 @@ namespace VideoWallDesigner
                 ReferenceCoordinate.Layer = -2;
                 WorkingArea.Items.Add(ReferenceCoordinate);
                 var el = WorkingArea.ItemContainerGenerator.ContainerFromItem(ReferenceCoordinate) as FrameworkElement;
-                if (el != null) el.SetValue(Panel.ZIndexProperty, ReferenceCoordinate.Layer);
+                if (el != null) el.SetValue(System.Windows.Controls.Panel.ZIndexProperty, ReferenceCoordinate.Layer);
             }
         }
         public void RemoveReferenceCoordinateFromCanvas(ICanvasItem ReferenceCoordinate)
@@ -2260,7 +2263,7 @@ namespace VideoWallDesigner
                     var layer = PanelLayerList.IndexOf(panel);
                     panel.Layer = layer;
                     var el = WorkingArea.ItemContainerGenerator.ContainerFromItem(panel) as FrameworkElement;
-                    el.SetValue(Panel.ZIndexProperty, layer);
+                    el.SetValue(System.Windows.Controls.Panel.ZIndexProperty, layer);
                 }
             }
         }
@@ -2818,7 +2821,8 @@ namespace VideoWallDesigner
         {
             // Runs on the background thread started by Server_MouseDown, with UI work going
             // through Dispatcher.Invoke. With no registered server it opens findServer; otherwise
-            // the first registered server's address goes into the icon tooltip.
+            // the first registered server is connected (its CONNECTED event reaches
+            // DeployViewModel) and its address goes into the icon tooltip.
             List<ServerInfo> regServerInfo = VideoWallAPP.getInstance().getRegisteredServerInfo();
             if (regServerInfo.Count == 0)
             {
@@ -2826,13 +2830,13 @@ namespace VideoWallDesigner
                 {
                     findServer findServer = new findServer(this);
                     findServer.ShowDialog();
-                    System.Windows.Threading.Dispatcher.Run();
                 });
             }
 
             else
             {
                 ServerList Servers = VideoWallAPP.getInstance().getServerList();
+                Servers.getServerByName(regServerInfo[0].Name).connect();
 
                 Application.Current.Dispatcher.Invoke(() =>
                 {

@@ -7,7 +7,7 @@ using System.Windows.Input;
 using System.Windows.Threading;
 using VideoWallDesigner.ViewModel;
 using Undefined.DesignerCanvas;
-using CommandManager;
+using ActionManager = VideoWallDesigner.CommandManager.ActionManager;
 
 namespace VideoWallDesigner.SubWin
 {

@@ -4,7 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using VideoWallDesigner.ViewModel;
 using Undefined.DesignerCanvas;
-using CommandManager;
+using ActionManager = VideoWallDesigner.CommandManager.ActionManager;
 
 namespace VideoWallDesigner.SubWin
 {

@@ -3,7 +3,6 @@ using Microsoft.Win32;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using VideoWallDesigner.Models;
-using Fluent;
 using System.Windows.Controls.Primitives;
 using System.Windows;
 

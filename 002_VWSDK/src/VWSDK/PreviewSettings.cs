@@ -29,7 +29,7 @@ namespace VWSDK
 
         public List<int> previewPnlList ;
 
-        public Rectangle rectangle;
+        public RECTANGLE rectangle;
 
         /// <summary>
         /// 0x200000 is 2,097,152 bytes. The buffer is allocated in the constructor, so changing
@@ -41,7 +41,7 @@ namespace VWSDK
         public PreviewSettings()
         {
             previewPnlList = new List<int>();
-            rectangle = new Rectangle();
+            rectangle = new RECTANGLE();
             DataBuf = new byte[DataBufMaxSize];
             Array.Clear(DataBuf, 0, DataBuf.Length);
         }

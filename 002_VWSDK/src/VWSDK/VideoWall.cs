@@ -129,7 +129,7 @@ namespace VWSDK
             byte[] utf8bytes = new byte[128 /*NAME_LENGTH*/];
             if (shapeName != null)
             {
-                utf8bytes = System.Text.Encoding.UTF8.GetBytes(shapeName);
+                utf8bytes = DataConverter.StringToUTF8Bytes(shapeName);
             }
 
             // Names are compared case-sensitively, and only against the local shape list.
@@ -645,7 +645,7 @@ namespace VWSDK
                 return String.Empty;
             }
 
-            byte[] utf8bytes = System.Text.Encoding.UTF8.GetBytes(cloneShapeNameNew);
+            byte[] utf8bytes = DataConverter.StringToUTF8Bytes(cloneShapeNameNew);
             #endregion shapeName
 
             string Description = parentRegion.Description;
@@ -806,7 +806,7 @@ namespace VWSDK
         public int deleteAllShape()
         {
             // Stops at the first failure and returns its code.
-            for (int i = 0; i < _shapes.Count; i++)
+            for (int i = _shapes.Count - 1; i >= 0; i--)
             {
                 int ret = this.deleteShape(_shapes[i].Name);
                 if (ret != 0)
@@ -1226,7 +1226,7 @@ namespace VWSDK
             byte[] utf8bytes = new byte[128 /*NAME_LENGTH*/];
             if (shapeInfo.Name != null)
             {
-                utf8bytes = System.Text.Encoding.UTF8.GetBytes(shapeInfo.Name);
+                utf8bytes = DataConverter.StringToUTF8Bytes(shapeInfo.Name);
             }
 
             //allocate region space
@@ -1345,7 +1345,7 @@ namespace VWSDK
                 byte[] utf8bytesC = new byte[128 /*NAME_LENGTH*/];
                 if (childShape != null && childShape.Name != null)
                 {
-                    utf8bytesC = System.Text.Encoding.UTF8.GetBytes(childShape.Name);
+                    utf8bytesC = DataConverter.StringToUTF8Bytes(childShape.Name);
                 }
 
                 if (childShape != null)
@@ -1575,6 +1575,9 @@ namespace VWSDK
         /// <returns>An int value representing the error code.</returns>
         public int createSource(String Name)
         {
+            Source item = new Source(ref vw);
+            item.name = Name;
+            this._sources.Add(item);
             return 0;
         }
 
@@ -1585,6 +1588,7 @@ namespace VWSDK
         /// <returns>An int value representing the error code.</returns>
         public int deleteSource(String Name)
         {
+            this._sources.Remove(getSourceByName(Name));
             return 0;
         }
 
@@ -1622,6 +1626,9 @@ namespace VWSDK
         /// <returns>An int value representing the error code.</returns>
         public int createDestWindow(String Name)
         {
+            DestWindow item = new DestWindow(ref vw);
+            item.name = Name;
+            this._destWindows.Add(item);
             return 0;
         }
 
@@ -1632,6 +1639,7 @@ namespace VWSDK
         /// <returns>An int value representing the error code.</returns>
         public int deleteDestWindow(String Name)
         {
+            this._destWindows.Remove(getDestWindowByName(Name));
             return 0;
         }
 
@@ -1709,9 +1717,8 @@ namespace VWSDK
                 string PanelTypeName = vw.PanelInfoList[shape.shapeID][panelIndex].panelModel;
                 // Panel details come from the type list by model name, not from the panel entry;
                 // the first matching model is used.
-                panelInfo = ObjectConvert.PanelInfoConvertFromInternalSDK2VWSDK(
-                vw.panelTypes.Find(e => e.panelModel == PanelTypeName)
-                );
+                WinVWInsideSdkIF_pelvilia.PANEL_INFO found = vw.panelTypes.Find(e => e.panelModel == PanelTypeName);
+                panelInfo = found == null ? null : ObjectConvert.PanelInfoConvertFromInternalSDK2VWSDK(found);
 
                 if (panelInfo != null)
                 {
@@ -1747,9 +1754,8 @@ namespace VWSDK
                 }
 
 
-                panelInfo = ObjectConvert.PanelInfoConvertFromInternalSDK2VWSDK(
-                vw.panelTypes.Find(e => e.panelModel == panelModel)
-                );
+                WinVWInsideSdkIF_pelvilia.PANEL_INFO found = vw.panelTypes.Find(e => e.panelModel == panelModel);
+                panelInfo = found == null ? null : ObjectConvert.PanelInfoConvertFromInternalSDK2VWSDK(found);
 
                 if (panelInfo != null)
                 {

@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using System.Threading;
-using VWSDK.ContentParser;
+using ContentParser;
 using WinVWInsideSdkIF_pelvilia;
 
 namespace VWSDK

@@ -34,6 +34,11 @@ namespace WinVWInsideSdkIF_pelvilia
         /// </summary>
         Shape_Art = 1,
         Shape_LED = 2,
+        /// <summary>
+        /// Art panels sit at their own positions on a full canvas input, so panel 0's source
+        /// position says nothing of the input offset; this names Shape_Art in that sense.
+        /// </summary>
+        SHAPE_FULL_CANVAS = Shape_Art,
     }
 
     public enum SyncStatus : int

@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Newtonsoft.Json;
-using Newtonsoft.Json.Linq;
-
 namespace WinVWInsideSdkIF_pelvilia
 {
    /// <summary>

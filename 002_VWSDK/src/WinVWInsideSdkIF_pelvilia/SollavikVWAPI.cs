@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using Newtonsoft.Json;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.ComponentModel;
@@ -10,7 +9,7 @@ using System.Collections.Generic;
 
 namespace WinVWInsideSdkIF_pelvilia
 {
-  public class SollavikVWAPI
+  public partial class SollavikVWAPI
   {
     [DllImport("SOLLAVIK_VW_API.dll", CallingConvention = CallingConvention.Cdecl)]
     public extern static Int32 initVWService(string serviceName, HOST_APPLICATION_TYPE ApplicationType, ref Int64 hvwsrv);
@@ -362,7 +361,7 @@ namespace WinVWInsideSdkIF_pelvilia
       }
       //Add device boxlist and ports item to server
       VW_VPORT vport = new VW_VPORT(); ;
-      AddDeviceItemsToSvr(svrName, Encoding.UTF8.GetBytes(dev.devName), portCnt, 4, ref vport);
+      AddDeviceItemsToSvr(svrName, DataConverter.StringToUTF8Bytes(dev.devName), portCnt, 4, ref vport);
 
       // Init Boxlist
       int totalPort = 0;
@@ -401,7 +400,7 @@ namespace WinVWInsideSdkIF_pelvilia
           // Every port's EDID must hold at least 256 bytes, or Array.Copy throws.
           System.Array.Copy(dev.boxList[i].portList[y].EDID, v_port.EDID, 256);
 
-          AddDeviceItemsToSvr(svrName, Encoding.UTF8.GetBytes(dev.devName), totalPort, 5, ref v_port);
+          AddDeviceItemsToSvr(svrName, DataConverter.StringToUTF8Bytes(dev.devName), totalPort, 5, ref v_port);
           totalPort++;
         }
       }
@@ -503,7 +502,7 @@ namespace WinVWInsideSdkIF_pelvilia
     {
       //disable setting config to server before config panel type info
       enableSync(svrName, false);
-      PANEL_TYPE panelInfo = new PANEL_TYPE();
+      PANEL_TYPE panelInfo = new PANEL_TYPE { model = new byte[128] };
       Int32 error = AddPanelTypeItemsToSvr(svrName, 4, wall.panelTypes.Count, ref panelInfo);
       if (error != 0) {
         //when finish settning config  to server,enable setting config to server
@@ -569,7 +568,7 @@ namespace WinVWInsideSdkIF_pelvilia
       }
       //Add device boxlist and ports item to server
       VW_VPORT vport = new VW_VPORT(); ;
-      SollavikVWAPI.AddDeviceItemsToSvr(svrName, Encoding.UTF8.GetBytes(dev.devName), portCnt, 4, ref vport);
+      SollavikVWAPI.AddDeviceItemsToSvr(svrName, DataConverter.StringToUTF8Bytes(dev.devName), portCnt, 4, ref vport);
 
       // Init Boxlist
       int totalPort = 0;
@@ -605,7 +604,7 @@ namespace WinVWInsideSdkIF_pelvilia
           v_port.state = dev.boxList[i].portList[y].state;
           System.Array.Copy(dev.boxList[i].portList[y].EDID, v_port.EDID, 256);
 
-          SollavikVWAPI.AddDeviceItemsToSvr(svrName, Encoding.UTF8.GetBytes(dev.devName), totalPort, 5, ref v_port);
+          SollavikVWAPI.AddDeviceItemsToSvr(svrName, DataConverter.StringToUTF8Bytes(dev.devName), totalPort, 5, ref v_port);
           totalPort++;
         }
       }
@@ -948,16 +947,16 @@ namespace WinVWInsideSdkIF_pelvilia
       // The database keeps DPI and bezels multiplied by 1000, so they are divided back here.
       // addPanelInfoDB multiplies them.
       info.PanelSize = (double)pnl.DPI / 1000;
-      info.PanelBezelTop = (double)pnl.edge.top / 1000;
-      info.PanelBezelBottom = (double)pnl.edge.bottom / 1000;
-      info.PanelBezelLeft = (double)pnl.edge.left / 1000;
-      info.PanelBezelRight = (double)pnl.edge.right / 1000;
+      info.PanelBezelTop = (int)((double)pnl.edge.top / 1000);
+      info.PanelBezelBottom = (int)((double)pnl.edge.bottom / 1000);
+      info.PanelBezelLeft = (int)((double)pnl.edge.left / 1000);
+      info.PanelBezelRight = (int)((double)pnl.edge.right / 1000);
 
       return info;
     }
     public static Int32 addPanelInfoDB(string panelModel, PANEL_INFO panel)
     {
-      PANEL_TYPE pnl = new PANEL_TYPE();
+      PANEL_TYPE pnl = new PANEL_TYPE { model = new byte[128] };
       byte[] model = Encoding.UTF8.GetBytes(panelModel);
       Array.Copy(model, pnl.model, model.Length);
       // This replaces the fixed buffer filled by the line above with an array exactly as long as
@@ -1147,8 +1146,8 @@ namespace WinVWInsideSdkIF_pelvilia
     {
       VW_CONFIG_INFO config_info = new VW_CONFIG_INFO();
       VW_VIEW view = new VW_VIEW();
-      VW_VPORT vport = new VW_VPORT();
-      PANEL_TYPE panel_type = new PANEL_TYPE();
+      VW_VPORT vport = new VW_VPORT { EDID = new byte[256] };
+      PANEL_TYPE panel_type = new PANEL_TYPE { model = new byte[128] };
       IntPtr panel_ptr;
       panel_ptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(VW_PANEL)));
 
@@ -1169,13 +1168,13 @@ namespace WinVWInsideSdkIF_pelvilia
       config_info.numPanel = vWall.shape.Count;
       config_info.numShapes = vWall.numRegions;
 
-      // A null fileName sends 128 zero bytes. A given name is sent as its UTF-8 bytes with no
-      // terminator and no padding to 128.
+      // A null fileName sends 128 zero bytes. A given name is sent as its UTF-8 bytes, zero-padded
+      // to 128.
       byte[] flieNameArray = new byte[128];
       Array.Clear(flieNameArray, 0, 128);
       if (null != fileName)
       {
-        flieNameArray = Encoding.UTF8.GetBytes(fileName);
+        flieNameArray = DataConverter.StringToUTF8Bytes(fileName);
       }
 
       Int32 error = AddVWConfigItemsDB(to, flieNameArray, ref config_info, 4, 0, ref view, ref vport, ref panel_type, panel_ptr);

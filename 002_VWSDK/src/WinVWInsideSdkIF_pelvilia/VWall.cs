@@ -4,9 +4,7 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using CSToInterop;
 using ContentParser;
-using Newtonsoft.Json.Linq;
 
 namespace WinVWInsideSdkIF_pelvilia
 {
@@ -1648,6 +1646,21 @@ namespace WinVWInsideSdkIF_pelvilia
             Value.Inputoffset.offsetX = offset.offsetX;
             Value.Inputoffset.offsetY = offset.offsetY;
             regionInputMapping.Add(region, Value);
+        }
+        /*************************************************
+        Function: AddRegionInputMap
+        Description: Add Region InputMap with a zero offset
+        Input: int region
+        Input: string InputName
+        Output: Null
+        Return: Null
+        Others: Null
+        *************************************************/
+        public void AddRegionInputMap(int region, string InputName)
+        {
+            OFFSET offset = new OFFSET();
+            offset.Zero();
+            AddRegionInputMap(region, InputName, offset);
         }
         /*************************************************
         Function: checkregionMapped

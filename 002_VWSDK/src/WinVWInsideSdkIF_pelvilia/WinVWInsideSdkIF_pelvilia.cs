@@ -53,7 +53,9 @@ namespace WinVWInsideSdkIF_pelvilia
     public enum INPUT_MAJOR_TYPE : int
     {
         OS_Source = 0,
-        API_Source = 1
+        API_Source = 1,
+        Video_Image_Source = 2,
+        Picture_Image_Source = 3
     }
 
     public enum INPUT_MINOR_TYPE : int
