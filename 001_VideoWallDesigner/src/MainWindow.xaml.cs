@@ -2877,8 +2877,8 @@ namespace VideoWallDesigner
             {
                 language = "CN";
                 change("CN");
-                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("CN");
-                System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("CN", true);
+                System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("zh-CN");
+                System.Threading.Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("zh-CN", true);
             }
         }
 

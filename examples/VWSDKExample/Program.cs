@@ -146,12 +146,14 @@ class Program
         Print("stopPreview", art.stopPreview());
         Print("stop", art.stop());
 
-        // 4. Clone, rename and resize, delete.
+        // 4. Clone, rename and resize; a new sync shows what the server keeps; delete.
         string clone = wall.cloneShape("Matrix", false);
         Print("cloneShape Matrix", clone + " (error " + wall.getLastErrorCode() + ")");
         Print("updateShape rename Matrix -> Lobby", wall.updateShape("Matrix", "Lobby"));
         Print("updateShape resize Lobby 1x3", wall.updateShape("Lobby", 1, 3, 0, false, type.name, null));
-        Print("getShapeList", string.Join(", ", wall.getShapeList().Select(s => s.Name + "#" + s.shapeID + " " + s.Row + "x" + s.Colum)));
+        Print("Server.init", server.init());
+        wall = server._videoWall;
+        Print("getShapeList", string.Join(", ", wall.getShapeList().Select(s => s.Name + "#" + s.shapeID + " " + s.Row + "x" + s.Colum + " panels " + s.Panels.Count)));
         Print("deleteShape Art", wall.deleteShape("Art"));
         Print("deleteAllShape", wall.deleteAllShape());
         Print("getShapeList", wall.getShapeList().Count);
@@ -186,6 +188,9 @@ class Program
             + ", panels " + readShape.PanelList.Count + ", types " + string.Join(" ", readPanels.Select(p => p.panelModel)) + ", markers " + string.Join(" ", readRcs.Select(r => r.Description + "(" + r.PointX + "," + r.PointY + ")")));
         app.reloadDeviceDatabase();
         Print("reloadDeviceDatabase", "done");
+
+        File.Delete(picture);
+        Directory.Delete(dir, true);
 
         Print("disconnect", server.disconnect());
         Print("Destroy", app.Destroy());

@@ -1207,7 +1207,11 @@ int32_t updateVWPanelInfo(const char *svrName, const uint8_t *vwName, const char
     (void)PanelPos;
     (void)PanelSizeOffset;
     lock();
-    return done(mapTarget(svrName, vwName, InputName, &sh, &in, &sv));
+    int32_t r = mapTarget(svrName, vwName, InputName, &sh, &in, &sv);
+    /* A panel is fed only by the input its shape is mapped to. */
+    if (r == SMIVW_SUCCESS && strcmp(sh->input, in->name) != 0)
+        r = SMIVW_CANNOT_FIND_INPUT;
+    return done(r);
 }
 
 /* ---- preview ----

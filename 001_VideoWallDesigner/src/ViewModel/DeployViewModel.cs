@@ -167,11 +167,17 @@ namespace VideoWallDesigner.ViewModel
                         setServerIcon(PackIconKind.ServerNetwork);
                         break;
                     }
+                // An unregistered server sends no DISCONNECT afterwards (disconnect() then finds no
+                // server), so unregistering also ends the connection here.
                 case Event.Notification.SMIVW_EVENT_SERVER_DISCONNECT:
+                case Event.Notification.SMIVW_EVENT_SERVER_UNREGISTER:
                     {
                         if (ActiveServer == null || !ActiveServer.ServerInfo.Name.Equals(e.evtMsg)) break;
                         ActiveServer = null;
                         ServerState = SERVER_STATE.Disconnect;
+                        deviceMsg = keyMsg = string.Empty;
+                        DeviceState = DEVICE_STATE.OFFLINE;
+                        LicenseState = LICENSE_STATE.OFFLINE;
                         refreshDeviceList();
                         RestoreWallList();
                         setServerIcon(PackIconKind.ServerNetworkOff);

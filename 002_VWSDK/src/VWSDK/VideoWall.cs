@@ -1798,7 +1798,7 @@ namespace VWSDK
                     return ErrorCode;
                 }
 
-                string InputName = vw.getregionMapInputName(vw.regionIndex);
+                string InputName = vw.getregionMapInputName(shape.shapeID);
                 if (InputName == null)
                 {
                     return ret;

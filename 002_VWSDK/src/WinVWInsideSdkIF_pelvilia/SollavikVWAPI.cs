@@ -1437,6 +1437,8 @@ namespace WinVWInsideSdkIF_pelvilia
           return error;
         }
         panel = (VW_PANEL)Marshal.PtrToStructure(panel_ptr, typeof(VW_PANEL));
+        // Kept as read, so the next writeConfigData sends the other shapes' panels back too.
+        vWall.shape.Add(panel);
 
         // Panels arrive grouped by shapeIndex. When the index changes, that shape's lists are
         // cleared and the per-shape counter j restarts at zero, so stale panels from an earlier
