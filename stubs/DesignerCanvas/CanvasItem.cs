@@ -18,10 +18,6 @@ namespace Undefined.DesignerCanvas
 
         public event PropertyChangedEventHandler PropertyChanged;
 
-        public CanvasItem()
-        {
-        }
-
         public CanvasItem(double left, double top, double width, double height)
         {
             this.left = left;

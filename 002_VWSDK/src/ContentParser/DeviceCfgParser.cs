@@ -40,8 +40,8 @@ namespace ContentParser
     /// Reads the device catalogue (VW_CONST_STRING.VW_DEVICE_CONFIGURE_FILE_NAME) in its constructor.
     /// Section [DEVICE]: "DEVICE=name" starts a device, "BOX=groupID,boardType" adds a box to it and
     /// "PORT=groupID,boardType,boxIndex,portInboxIndex,hResolution,vResolution,refRate,splitRows,
-    /// splitCols,state[,EDID as hex]" adds a port to the last box. A missing file, or a section of
-    /// another version, leaves deviceList empty.
+    /// splitCols,state" adds a port to the last box (its EDID stays zero). A missing file, or a
+    /// section of another version, leaves deviceList empty.
     /// </summary>
     public class DeviceCfgParser
     {
@@ -76,7 +76,7 @@ namespace ContentParser
                 }
                 else if (item.Key == "PORT")
                 {
-                    string[] f = CfgFile.fields(item.Value, 11);
+                    string[] f = CfgFile.fields(item.Value, 10);
                     portDescriptor port = new portDescriptor();
                     port.groupID = CfgFile.toInt(f[0]);
                     port.boardType = CfgFile.toInt(f[1]);
@@ -88,15 +88,6 @@ namespace ContentParser
                     port.splitRows = CfgFile.toInt(f[7]);
                     port.splitCols = CfgFile.toInt(f[8]);
                     port.state = CfgFile.toInt(f[9]);
-                    if (f.Length > 10)
-                    {
-                        // EDID as hex digits; bytes not given stay zero.
-                        string hex = f[10].Trim();
-                        for (int i = 0; i < port.edidBin.Length && 2 * i + 1 < hex.Length; i++)
-                        {
-                            port.edidBin[i] = Convert.ToByte(hex.Substring(2 * i, 2), 16);
-                        }
-                    }
                     box.portList.Add(port);
                 }
             }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 
@@ -35,12 +34,9 @@ namespace WinVWInsideSdkIF_pelvilia
             using (Image picture = Image.FromFile(path))
             using (Bitmap canvas = new Bitmap(width, height, PixelFormat.Format24bppRgb))
             {
-                // Tiling by mirror keeps the scaled edges from blending with the empty canvas.
                 using (Graphics g = Graphics.FromImage(canvas))
-                using (ImageAttributes wrap = new ImageAttributes())
                 {
-                    wrap.SetWrapMode(WrapMode.TileFlipXY);
-                    g.DrawImage(picture, new Rectangle(0, 0, width, height), 0, 0, picture.Width, picture.Height, GraphicsUnit.Pixel, wrap);
+                    g.DrawImage(picture, 0, 0, width, height);
                 }
 
                 // A 24-bit bitmap keeps each pixel as B, G, R and pads each row to its stride.
