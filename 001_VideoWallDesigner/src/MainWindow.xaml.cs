@@ -370,7 +370,7 @@ namespace VideoWallDesigner
                 };
 
                 //添加画板到工作区
-                WorkingArea.Items.Add(_canvas);
+                AddPreviewToCanvas(_canvas, -3);
 
                 //全文预览图片备用
                 _previewImage = new VWCanvas(0, 0, 0, 0, "")
@@ -984,6 +984,7 @@ namespace VideoWallDesigner
             }
             else if (e.Key == Key.Delete)
             {
+                removeReferenceCoordinatefromList();
                 if (WorkingArea.SelectedItems.Count > 0 && !Deploy.IsSelected)
                 {
                     // One delete command covers the whole selection and is named after the first
@@ -1063,7 +1064,7 @@ namespace VideoWallDesigner
             WorkingArea.Items.Clear();
             PanelLayerList.Clear();
             ReferenceCoordinateList.Clear();
-            WorkingArea.Items.Add(_canvas);
+            AddPreviewToCanvas(_canvas, -3);
             InitCoordinate();
 
             WorkingArea.Zoom = 100;
@@ -1614,6 +1615,7 @@ namespace VideoWallDesigner
         /// <param name="e"></param>
         private void PanelRotate(object sender, MouseButtonEventArgs e)
         {            
+            removeReferenceCoordinatefromList();
             // One undo command covers the whole selection; the loop below applies the rotation to
             // each panel.
             if (WorkingArea.SelectedItems.Count > 0)

@@ -1,5 +1,5 @@
 // Stand-in for CanvasItem of the outside DesignerCanvas library (namespace Undefined.DesignerCanvas),
-// written from the designer's calls; see /work/shared/gaps/designer-mainwindow.md section 2(c).
+// written from the designer's calls.
 using System;
 using System.ComponentModel;
 using System.Runtime.CompilerServices;

@@ -1,5 +1,5 @@
 // Stand-in for ICanvasItem of the outside DesignerCanvas library (namespace Undefined.DesignerCanvas),
-// written from the designer's calls; see /work/shared/gaps/designer-mainwindow.md section 2(c).
+// written from the designer's calls.
 using System.ComponentModel;
 using System.Windows;
 

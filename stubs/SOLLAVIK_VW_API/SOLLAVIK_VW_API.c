@@ -3,7 +3,8 @@
  * service (SMIVW) behind it. Built with gcc into libSOLLAVIK_VW_API.so for VWSDK under Mono.
  *
  * No device is rebuilt: the library keeps in memory what the SDK writes (servers, shapes, inputs,
- * wall configuration items, device ports, panel-port maps, input data) and gives it back. Events go
+ * wall configuration items, device ports, panel-port maps) and gives it back. Each registered server
+ * comes with one device box, the device catalogue's VW-1BOX-4PORT. Events go
  * synchronously, on the calling thread, to the callback given to RegisterEvtHandler. The licence
  * (key) query always reports that no valid key is present.
  *
@@ -12,7 +13,6 @@
  * Name buffers (byte[] names) may lack a terminator: at most 128 bytes are read.
  */
 #include <stdint.h>
-#include <stdlib.h>
 #include <string.h>
 #include <stdio.h>
 #include <stddef.h>
@@ -126,7 +126,7 @@ typedef struct {
 typedef struct { int32_t panelIndex, portIndex, boxIndex, portBoxIndex, splitX, splitY; } VW_PANEL_PORT_MAP;
 #pragma pack(pop)
 
-/* Sizes and offsets of the C# layouts (x64), see the gap map's size table. */
+/* Sizes and offsets of the C# layouts (x64). */
 _Static_assert(sizeof(RECTANGLE) == 16, "RECTANGLE");
 _Static_assert(sizeof(OFFSET) == 8, "OFFSET");
 _Static_assert(sizeof(SMIVW_OWNER) == 260, "SMIVW_OWNER");
@@ -216,7 +216,6 @@ typedef struct {
     char desc[256];
     int32_t runState;
     int64_t handle;
-    SMIVW_OWNER owner;
     char input[NAME_LEN];                      /* input mapped to the shape */
     OFFSET inputOffset;                        /* mapVWToInput */
     int32_t inputP2P;
@@ -235,8 +234,6 @@ typedef struct {
     INPUT_TYPE type;
     SMIVW_OWNER owner;
     VW_INPUT_PARAM param;
-    uint8_t *data;   /* last SetInputSourceData */
-    int32_t dataLen;
 } Input;
 
 typedef struct {
@@ -373,12 +370,6 @@ static void releaseInput(Server *s, const char *name)
     in->state = STATE_READY;
 }
 
-static void dropInput(Input *in)
-{
-    free(in->data);
-    memset(in, 0, sizeof *in);
-}
-
 /* ---- service ---- */
 
 int32_t initVWService(const char *serviceName, HOST_APPLICATION_TYPE ApplicationType, int64_t *hvwsrv)
@@ -498,6 +489,11 @@ int32_t registerServer(const char *svrName, const uint8_t *computerName, const c
     Config *c = findConfig(s->computer, s->mac);
     if (c)
         scopy(s->cfgName, sizeof s->cfgName, c->head.cfgName);
+    /* Its device box: VW-1BOX-4PORT, the port records as configDevice("VW-1BOX-4PORT") writes them. */
+    scopy(s->devName, sizeof s->devName, "VW-1BOX-4PORT");
+    s->numPorts = 4;
+    for (int p = 0; p < 4; p++)
+        s->ports[p] = (VW_VPORT){ .groupID = 1, .boardType = 2, .Port = p, .hor = 1920, .ver = 1080, .refreshRate = 60, .splitCol = 1, .splitRow = 1, .state = 1 };
     s->state = VW_SVR_STATE_CONNECTED;
     scopy(name, sizeof name, s->name);
     done(SMIVW_SUCCESS);
@@ -518,8 +514,6 @@ int32_t unRegisterServer(const char *svrName, const uint8_t *computerName, const
     if (s == NULL)
         return done(SMIVW_SERVER_NOT_EXIST);
     scopy(name, sizeof name, s->name);
-    for (int i = 0; i < MAX_INPUTS; i++)
-        dropInput(&s->inputs[i]);
     memset(s, 0, sizeof *s);
     done(SMIVW_SUCCESS);
     fire(EVT_SERVER_UNREGISTERED, name);
@@ -864,6 +858,7 @@ int32_t AllocVWRegionSpace(const char *svrName, int32_t regionID, const uint8_t 
 int32_t ConfigVWShape(const char *svrName, const uint8_t *vwName, SMIVW_OWNER owner)
 {
     char name[NAME_LEN + 1];
+    (void)owner;
     rdname(name, vwName);
     lock();
     Server *s = findServer(svrName);
@@ -874,7 +869,6 @@ int32_t ConfigVWShape(const char *svrName, const uint8_t *vwName, SMIVW_OWNER ow
         return done(SMIVW_CANNOT_FIND_VW);
     if (sh->state != SHAPE_RESERVED)
         return done(SMIVW_VW_ALREADY_CONFIGURED);
-    sh->owner = owner;
     sh->state = VW_STATE_CONFIGURED;
     return done(SMIVW_SUCCESS);
 }
@@ -1046,7 +1040,7 @@ static int32_t setInputState(const char *svrName, const char *InputName, int32_t
                 s->shapes[r].input[0] = 0;
                 memset(s->shapes[r].hasRect, 0, sizeof s->shapes[r].hasRect);
             }
-        dropInput(in);
+        memset(in, 0, sizeof *in);
     } else {
         in->state = state;
     }
@@ -1095,7 +1089,7 @@ int32_t GetServerOverlayItems(const char *svrName, const char *overlayName, OVER
     return done(findServer(svrName) ? SMIVW_CANNOT_FIND_OVERLAY : SMIVW_SERVER_NOT_EXIST);
 }
 
-/* Keeps a copy of the input's source data (e.g. picture bytes). */
+/* Takes the input's source data (e.g. picture bytes); no device shows it, so it is only checked. */
 int32_t SetInputSourceData(const char *svrName, const char *InputName, const uint8_t *pInputData, int32_t InputDataLen)
 {
     if (InputDataLen < 0 || (InputDataLen > 0 && pInputData == NULL))
@@ -1104,18 +1098,7 @@ int32_t SetInputSourceData(const char *svrName, const char *InputName, const uin
     Server *s = findServer(svrName);
     if (s == NULL)
         return done(SMIVW_SERVER_NOT_EXIST);
-    Input *in = findInput(s, InputName);
-    if (in == NULL)
-        return done(SMIVW_CANNOT_FIND_INPUT);
-    uint8_t *copy = malloc(InputDataLen > 0 ? (size_t)InputDataLen : 1);
-    if (copy == NULL)
-        return done(SMIVW_PARAMETER_ERROR);
-    if (InputDataLen > 0)
-        memcpy(copy, pInputData, (size_t)InputDataLen);
-    free(in->data);
-    in->data = copy;
-    in->dataLen = InputDataLen;
-    return done(SMIVW_SUCCESS);
+    return done(findInput(s, InputName) ? SMIVW_SUCCESS : SMIVW_CANNOT_FIND_INPUT);
 }
 
 /* Finds the created shape and the input named by a mapping call. */

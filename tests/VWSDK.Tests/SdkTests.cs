@@ -27,7 +27,6 @@ namespace VWSDK.Tests
             App = VideoWallAPP.initializeAPP(PRODUCT_TYPE.VIDEOWALL, SUB_TYPE.CONSOLE);
             App.Event.videoWallAPPEvent = (sender, e) => { lock (Events) Events.Add(e); };
             App.getServerList();
-            Localhost.configDevice("VW-1BOX-4PORT");
         }
 
         public Server Localhost => App.getServerList().getServerByName("localhost");

@@ -30,7 +30,6 @@ namespace VideoWallDesigner.ViewModel
         private Server activeServer;
         private bool bEnableSelectPort;
         private DORVAREX_Wall selectedWall;
-        private SERVER_STATE serverState;
         private DEVICE_STATE deviceState;
         private LICENSE_STATE licenseState;
         private string deviceMsg = string.Empty;
@@ -101,12 +100,6 @@ namespace VideoWallDesigner.ViewModel
             set { selectedWall = value; RaisePropertyChanged("SelectedWall"); }
         }
 
-        public SERVER_STATE ServerState
-        {
-            get { return serverState; }
-            set { serverState = value; RaisePropertyChanged("ServerState"); }
-        }
-
         public DEVICE_STATE DeviceState
         {
             get { return deviceState; }
@@ -161,7 +154,6 @@ namespace VideoWallDesigner.ViewModel
                         Server server = VideoWallAPP.getInstance().getServerList().getServerByName(e.evtMsg);
                         if (server == null) break;
                         ActiveServer = server;
-                        ServerState = SERVER_STATE.Connect;
                         refreshDeviceList();
                         RestoreWallList();
                         setServerIcon(PackIconKind.ServerNetwork);
@@ -174,7 +166,7 @@ namespace VideoWallDesigner.ViewModel
                     {
                         if (ActiveServer == null || !ActiveServer.ServerInfo.Name.Equals(e.evtMsg)) break;
                         ActiveServer = null;
-                        ServerState = SERVER_STATE.Disconnect;
+                        DeployState = SOLLAVIK_DEPLOY_STATE.NOT_CREATE;
                         deviceMsg = keyMsg = string.Empty;
                         DeviceState = DEVICE_STATE.OFFLINE;
                         LicenseState = LICENSE_STATE.OFFLINE;

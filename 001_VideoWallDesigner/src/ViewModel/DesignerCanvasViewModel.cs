@@ -3,6 +3,7 @@ using Microsoft.Win32;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.CommandWpf;
 using VideoWallDesigner.Models;
+using Fluent;
 using System.Windows.Controls.Primitives;
 using System.Windows;
 

@@ -1,6 +1,5 @@
 // Part of the stand-in for the DesignerCanvas control of the outside DesignerCanvas library: the
-// container each item is shown in. Written from the designer's calls; see
-// /work/shared/gaps/designer-mainwindow.md section 2(c).
+// container each item is shown in. Written from the designer's calls.
 using System;
 using System.Windows;
 using System.Windows.Controls;
@@ -101,13 +100,14 @@ namespace Undefined.DesignerCanvas.Controls
                 grip.Visibility = isSelected && CanResize ? Visibility.Visible : Visibility.Collapsed;
         }
 
-        // The grip's changes are in the item's own (unturned, unscaled) units.
+        // The grip's changes are in the item's own (unturned, unscaled) units; sizes stay whole
+        // units, as the designer reads them back as integers.
         private void OnGripDragDelta(object sender, DragDeltaEventArgs e)
         {
             if (!CanResize)
                 return;
-            Item.Width = Math.Max(1, Item.Width + e.HorizontalChange);
-            Item.Height = Math.Max(1, Item.Height + e.VerticalChange);
+            Item.Width = Math.Max(1, Math.Round(Item.Width + e.HorizontalChange));
+            Item.Height = Math.Max(1, Math.Round(Item.Height + e.VerticalChange));
             e.Handled = true;
         }
 
