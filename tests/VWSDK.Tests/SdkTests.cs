@@ -84,6 +84,7 @@ namespace VWSDK.Tests
             Assert.Same(fx.App, VideoWallAPP.getInstance());
             Assert.Same(fx.App, VideoWallAPP.initializeAPP(PRODUCT_TYPE.VIDEOWALL, SUB_TYPE.CONSOLE));
             Assert.True(Seen(Event.Notification.SMIVW_EVENT_SERVER_CONNECT, "localhost"));
+            new Event().sendEvent(Event.Notification.CREATE, "before a handler is assigned");
         }
 
         [Fact] // job 2
@@ -134,6 +135,20 @@ namespace VWSDK.Tests
             Shape grid = Wall.getShapeByName("Grid");
             Assert.Equal(new[] { 2, 3, 6 }, new[] { grid.Row, grid.Colum, grid.Panels.Count });
             Assert.Equal(Model, grid.shapePanelTypeName);
+            // A 55-inch type goes to the server as DPI 40 and comes back as 55 (low level).
+            SMIVW_SVR_INFO_CS svr = SollavikVWAPI.getSvrInfo(0, "localhost");
+            VWall sized = new VWall("localhost") { regionIndex = 0 };
+            sized.shapeRows[0] = sized.shapeCols[0] = 1;
+            sized.ShapePanelTypeIndex[0] = sized.addPanelType(new WinVWInsideSdkIF_pelvilia.PANEL_INFO { panelModel = "P55", PanelWidth = 1920, PanelHeight = 1080, PanelSize = 55 });
+            Assert.Equal(0, SollavikVWAPI.setVWServerCfg(svr.ComputerName, svr.MacAddr, "Sized", sized));
+            VWall back = new VWall("localhost");
+            Assert.Equal(0, SollavikVWAPI.getVWServerCfg(svr.ComputerName, svr.MacAddr, back));
+            Assert.InRange(back.panelTypes.Single().PanelSize, 54.5, 56);
+
+            // The low-level lists: plain names, and no list for a server that is not there.
+            Assert.True(SollavikVWAPI.getVWInfoList(0, "localhost").Select(v => v.vwName).OrderBy(n => n).SequenceEqual(new[] { "Grid", "Synced" }));
+            Assert.Null(SollavikVWAPI.getServerInputCfg("no-such-server"));
+            Assert.Null(SollavikVWAPI.getServerOverlayContentCfg("no-such-server"));
         }
 
         [Fact] // job 4
@@ -144,6 +159,9 @@ namespace VWSDK.Tests
             Assert.Equal("Wall-1", Wall.cloneShape("Wall", false));
             Assert.Equal(0, Wall.updateShape("Wall", "Lobby"));
             Assert.Equal(0, Wall.updateShape("Lobby", 2, 2, 0, false, Model, null));
+            // Same geometry with a panel map the shape did not have yet: taken as a change.
+            var areas = Enumerable.Range(0, 4).Select(i => new PanelDisplayRegion { DstArea = new WinVWInsideSdkIF_pelvilia.RECTANGLE { x = 1920 * (i % 2), y = 1080 * (i / 2), width = 1920, height = 1080 } }).ToList();
+            Assert.Equal(0, Wall.updateShape("Lobby", 2, 2, 0, false, Model, areas));
             Assert.Equal(new[] { "Art", "Lobby", "Lobby-1" }, Wall.getShapeList().Select(x => x.Name).OrderBy(n => n));
             Assert.Equal(4, Wall.getShapeByName("Lobby-1").Panels.Count); // the clone follows its parent
             Assert.Equal(0, Wall.deleteShape("Lobby")); // and goes with it
@@ -167,10 +185,14 @@ namespace VWSDK.Tests
         {
             Assert.Equal(0, Matrix("M", 1, 2));
             Shape s = Wall.getShapeByName("M");
-            s.mapPort(0, 0);
-            s.mapPort(1, 1);
+            Assert.Equal(0, s.mapPort(0, 0));
+            Assert.Equal(0, s.mapPort(1, 1));
+            Assert.NotEqual(0, s.mapPort(500, 2)); // the device refuses a panel it does not have
             Assert.Equal(new[] { 0, 1 }, Wall.getShapeByName("M").Panels.Select(p => p.logicalPortNum));
             Assert.DoesNotContain(Wall.getAvailablePortAll(), p => p.portLogicalID == 0);
+
+            Assert.NotEqual(0, s.unMapPort(3)); // no panel carries port 3: panel 0 keeps port 0
+            Assert.Equal(new[] { 0, 1 }, Wall.getShapeByName("M").Panels.Select(p => p.logicalPortNum));
 
             Assert.Equal(0, s.unMapPort(0));
             Assert.Equal(new[] { -1, 1 }, Wall.getShapeByName("M").Panels.Select(p => p.logicalPortNum));
@@ -202,6 +224,19 @@ namespace VWSDK.Tests
             var map = new Dictionary<int, PanelPreviewInfo> { { 1, new PanelPreviewInfo(s.shapeID) } };
             Assert.Equal(0, s.getPreviewPanelData(map));
             Assert.True(map[1].RefreshFlag && map[1].panel_data_realSize > 0);
+            Assert.Equal(0, s.stopPreview());
+
+            // A frame with a panel the caller does not watch: its data is skipped, in both layers.
+            panels.previewPnlList.Insert(0, 0);
+            Assert.Equal(0, s.startPreview(panels));
+            map = new Dictionary<int, PanelPreviewInfo> { { 1, new PanelPreviewInfo(s.shapeID) } };
+            Assert.Equal(0, s.getPreviewPanelData(map));
+            int size = map[1].panel_data_realSize;
+            Assert.True(map[1].RefreshFlag && size > 0);
+            long handle = SollavikVWAPI.getVWInfoList(0, "localhost").Single(v => v.vwName == "V").hVW;
+            map = new Dictionary<int, PanelPreviewInfo> { { 1, new PanelPreviewInfo(s.shapeID) } };
+            Assert.Equal(0, SollavikVWAPI.getPreviewPanelData(handle, panels.DataBuf, panels.DataBufMaxSize, map));
+            Assert.Equal(size, map[1].panel_data_realSize);
             Assert.Equal(0, s.stopPreview());
         }
 

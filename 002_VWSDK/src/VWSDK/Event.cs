@@ -42,9 +42,8 @@ namespace VWSDK {
 
         public void sendEvent(int number)
         {
-            // videoWallAPPEvent is invoked without a null check, so sending before the APP assigns
-            // a handler throws NullReferenceException.
-            videoWallAPPEvent(this, new VWEvent(number, ""));
+            // Nothing is sent until the APP assigns a handler.
+            videoWallAPPEvent?.Invoke(this, new VWEvent(number, ""));
         }
 
         /// <summary>
@@ -53,7 +52,7 @@ namespace VWSDK {
         /// </summary>
         public void sendEvent(int number, string msg)
         {
-            videoWallAPPEvent(this, new VWEvent(number, msg));
+            videoWallAPPEvent?.Invoke(this, new VWEvent(number, msg));
         }
 
         /// <summary>

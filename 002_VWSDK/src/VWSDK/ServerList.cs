@@ -333,6 +333,8 @@ namespace VWSDK
                 pro.Start();
 
                 string strResult = pro.StandardOutput.ReadToEnd();
+                pro.WaitForExit();
+                pro.Dispose();
                 // In the Windows arp output, the "---" in the interface header gives three
                 // segments. The first octet therefore ends segment 3 and the last octet starts
                 // segment 8.
@@ -366,6 +368,8 @@ namespace VWSDK
                 };
                 pro.Start();
                 StringReader sr = new StringReader(pro.StandardOutput.ReadToEnd());
+                pro.WaitForExit();
+                pro.Dispose();
 
                 string line;
                 while ((line = sr.ReadLine()) != null)
@@ -406,7 +410,7 @@ namespace VWSDK
                     string ipAddress = networkSegment[0] + "." + networkSegment[1] + "." + networkSegment[2] + "." + index.ToString();
 
                     // A new Ping is created for each address, and its completion is handled by
-                    // PingCompleted.
+                    // PingCompleted, which releases it.
                     Ping ping = new Ping();
                     ping.PingCompleted += new PingCompletedEventHandler(PingCompleted);
                     ping.SendAsync(ipAddress, 1000, null);   // timeout: 1s
@@ -421,10 +425,15 @@ namespace VWSDK
 
         private void PingCompleted(object sender, PingCompletedEventArgs e)
         {
-            string ipAddress = e.Reply.Address.ToString();
+            // Each Ping is used once, so it is released here.
+            ((Ping)sender).PingCompleted -= PingCompleted;
+            ((Ping)sender).Dispose();
 
-            if (e.Reply.Status == IPStatus.Success)
+            // A ping that ended in an error has no reply.
+            if (e.Reply != null && e.Reply.Status == IPStatus.Success)
             {
+                string ipAddress = e.Reply.Address.ToString();
+
                 // Name and MAC lookups block, so each reply gets its own background thread. These
                 // threads do not keep the process alive.
                 Thread thread = new Thread(GetHostNameAndMacAddressByIP);

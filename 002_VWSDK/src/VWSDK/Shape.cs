@@ -242,9 +242,8 @@ namespace VWSDK
         #region 端口(Port)与虚拟墙面板的映射
         /// <summary>
         /// Resolves the logical port to box, port-in-box and split position, sends the mapping to
-        /// the native region, and records it locally only if the API reports success. Returns 0 in
-        /// every case, so whether the mapping took effect shows only in vw.mapList and the panel's
-        /// logicalPortNum.
+        /// the native region, and records it locally only if the API reports success. Returns the
+        /// API's result, or API_FAIL_CODE when there is no native region.
         /// </summary>
         public int mapPort(int panelIndex, int logicalPortIndex)
         {
@@ -268,16 +267,17 @@ namespace VWSDK
             portMap.splitX = splitX;
             portMap.splitY = splitY;
 
+            int result = (int)SOLLAVIK_VW_API_RESULT.API_FAIL_CODE;
             if (this.handle != 0L)
             {
-                int result = SollavikVWAPI.UpdatePanelPortMap(this.handle, portMap);
+                result = SollavikVWAPI.UpdatePanelPortMap(this.handle, portMap);
                 if (result == (int)SOLLAVIK_VW_API_RESULT.API_SUCCESS_CODE)
                 {
                     addPanelMap(panelIndex, logicalPortIndex, boxIndex, portInBoxIndex, splitPortIndex);
                 }                
             }
            
-            return 0;
+            return result;
         }
 
         /// <summary>
@@ -305,8 +305,8 @@ namespace VWSDK
         {
             vw.regionIndex = this.index;
             int rtn = 0;
-            // Stays 0 when no panel carries this port, so the clear request then targets panel 0.
-            int panelID = 0;
+            // Stays -1 when no panel carries this port; then nothing is unmapped.
+            int panelID = -1;
             foreach (var item in this.Panels)  //search from panel info use portIndex
             {
                  if (item.logicalPortNum.Equals(logicalPortIndex))
@@ -314,6 +314,10 @@ namespace VWSDK
                      panelID = item.panelIndex;
                      break;
                  }
+            }
+            if (panelID == -1)
+            {
+                return (int)SOLLAVIK_VW_API_RESULT.API_FAIL_CODE;
             }
             int bIndex = 0;
             int bpIndex = 0;
@@ -751,8 +755,9 @@ namespace VWSDK
                     Array.Copy(this.PreviewSettings.DataBuf, nOffset, onePanel.panelPreviewBuffer, 0, phd.datalen);
                     onePanel.panel_data_realSize = phd.datalen;
                     onePanel.RefreshFlag = true;
-                    nOffset += phd.datalen;
                 }
+                // A panel missing from the map is skipped past as well.
+                nOffset += phd.datalen;
             }
             return 0;
         }
@@ -772,12 +777,12 @@ namespace VWSDK
             // are skipped.
             if (inputName != null)
             {
-                vw.RemoveRegionInputMap(this.index);
                 rslt = SollavikVWAPI.unmapVWToInput(vw.svrName, bvwName, inputName);
                 if (rslt != (int)SOLLAVIK_VW_API_RESULT.API_SUCCESS_CODE)
                 {
                     return rslt;
                 }
+                vw.RemoveRegionInputMap(this.index);
             }
 
             rslt = SollavikVWAPI.DestoryVWShape(vw.svrName, bvwName);

@@ -1052,9 +1052,10 @@ namespace VWSDK
                 {
                     for (int i = 0; i < panelSrcMapList.Count; i++)
                     {
-                        // Entries are compared by position, so the stored list must hold at least
-                        // as many entries as panelSrcMapList. Only DstArea is compared.
-                        if (panelSrcMapList[i].DstArea != vw.PanelDisplayAreaList[shapeInfo.shapeID][i].DstArea)
+                        // Entries are compared by position; an entry past the end of the stored
+                        // list counts as a change. Only DstArea is compared.
+                        if (i >= vw.PanelDisplayAreaList[shapeInfo.shapeID].Count ||
+                            panelSrcMapList[i].DstArea != vw.PanelDisplayAreaList[shapeInfo.shapeID][i].DstArea)
                         {
                             bPnlMapInfoChg = true;
                             break;

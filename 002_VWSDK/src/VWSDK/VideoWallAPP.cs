@@ -41,18 +41,21 @@ namespace VWSDK
             get { return appExit; }
         }
         /// <summary>
-        /// -1 until the constructor finishes, 0 while running, 1 once Destroy has begun.
+        /// -1 until the constructor finishes or when the native service did not start, 0 while
+        /// running, 1 once Destroy has begun.
         /// </summary>
         private int appExit = -1;
 
         private VideoWallAPP(PRODUCT_TYPE productType, SUB_TYPE subType)
         {
-            Initialize(productType, subType);
+            int ret = Initialize(productType, subType);
             _panelTypeDatabase = new PanelTypeDatabase();
             _deviceDatabase = new DeviceDatabase();
             _serverList = new ServerList();
             _event = new Event();
-            appExit = 0;
+            // Stays -1 when the native service did not start.
+            if (ret == 0)
+                appExit = 0;
         }
 
         ~VideoWallAPP()
@@ -79,10 +82,13 @@ namespace VWSDK
         /// <returns>Singleton的Video wall实例</returns>
         public static VideoWallAPP initializeAPP(PRODUCT_TYPE productType, SUB_TYPE subType)
         {
-            // Later calls return the existing instance and ignore their arguments.
+            // Later calls return the existing instance and ignore their arguments. When the native
+            // service does not start, no instance is kept and null is returned.
             if (instance == null)
             {
                 instance = new VideoWallAPP(productType, subType);
+                if (instance.appExit != 0)
+                    instance = null;
             }
             return instance;
         }

@@ -42,13 +42,15 @@ namespace WinVWInsideSdkIF_pelvilia
             }
         }
         /// <summary>
-        /// Integer division truncates, e.g. 148500000 / (2200 * 1125) = 60; a zero HTotal or VTotal
-        /// throws DivideByZeroException.
+        /// The rate is rounded to the nearest whole number, e.g. 148500000 / (2200 * 1125) = 60 and
+        /// 25175000 / (800 * 525) = 59.94 gives 60; a zero HTotal or VTotal throws
+        /// DivideByZeroException.
         /// </summary>
         private void adjustModeSM768(ref VMode vmode)
         {  
              // adjust Rfrt with given pixel clock and totals
-             vmode.Rfrt = vmode.PixelClk / (vmode.HTotal * vmode.VTotal);
+             int total = vmode.HTotal * vmode.VTotal;
+             vmode.Rfrt = (vmode.PixelClk + total / 2) / total;
              
         }
         /// <summary>
@@ -103,12 +105,11 @@ namespace WinVWInsideSdkIF_pelvilia
             Int32 i;
             for (i = 0; i< vModes.Count; i++)
             {
-                // Here rfrt and pClk are compared as doubles, while stored values are rounded, so
-                // a fractional rate such as 59.94 never matches and a duplicate is appended.
+                // rfrt and pClk are rounded as they are when stored, so 59.94 matches a stored 60.
                 if ((vModes[i].W == modeW)
                     &&(vModes[i].H == modeH)
-                    &&(vModes[i].Rfrt == rfrt)
-                    &&(vModes[i].PixelClk == pClk)
+                    &&(vModes[i].Rfrt == Convert.ToInt32(rfrt))
+                    &&(vModes[i].PixelClk == Convert.ToInt32(pClk))
                     &&(vModes[i].HTotal == HTotal)
                     &&(vModes[i].VTotal == VTotal))
                 {

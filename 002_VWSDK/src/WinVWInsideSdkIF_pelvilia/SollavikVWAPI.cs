@@ -361,7 +361,12 @@ namespace WinVWInsideSdkIF_pelvilia
       }
       //Add device boxlist and ports item to server
       VW_VPORT vport = new VW_VPORT(); ;
-      AddDeviceItemsToSvr(svrName, DataConverter.StringToUTF8Bytes(dev.devName), portCnt, 4, ref vport);
+      Int32 error = AddDeviceItemsToSvr(svrName, DataConverter.StringToUTF8Bytes(dev.devName), portCnt, 4, ref vport);
+      if (error != 0)
+      {
+        enableSync(svrName, true);
+        return error;
+      }
 
       // Init Boxlist
       int totalPort = 0;
@@ -400,7 +405,12 @@ namespace WinVWInsideSdkIF_pelvilia
           // Every port's EDID must hold at least 256 bytes, or Array.Copy throws.
           System.Array.Copy(dev.boxList[i].portList[y].EDID, v_port.EDID, 256);
 
-          AddDeviceItemsToSvr(svrName, DataConverter.StringToUTF8Bytes(dev.devName), totalPort, 5, ref v_port);
+          error = AddDeviceItemsToSvr(svrName, DataConverter.StringToUTF8Bytes(dev.devName), totalPort, 5, ref v_port);
+          if (error != 0)
+          {
+            enableSync(svrName, true);
+            return error;
+          }
           totalPort++;
         }
       }
@@ -414,8 +424,8 @@ namespace WinVWInsideSdkIF_pelvilia
 
     /// <summary>
     /// Saving a wall to the server is bracketed: sync is switched off, item 9 opens the transfer,
-    /// the layout is written, item 10 commits it under vwName, and sync is switched back on. The
-    /// early returns leave sync off.
+    /// the layout is written, item 10 commits it under vwName, and sync is switched back on, on
+    /// the early returns too.
     /// </summary>
     public static Int32 setVWServerCfg(string pcName, string macAddr, string vwName, VWall vWall)
     {//wall config
@@ -434,6 +444,8 @@ namespace WinVWInsideSdkIF_pelvilia
       Int32 error = AddVWConfigItemsDB(1, null, ref config_info, 9, 0, ref view, ref vport, ref panel_type, panel_ptr);
       if (0 != error)
       {
+        Marshal.FreeHGlobal(panel_ptr);
+        enableSync2(pcName, macAddr, true);
         return error;
       }
 
@@ -441,6 +453,8 @@ namespace WinVWInsideSdkIF_pelvilia
       error = writeConfigData(1, null, vWall);
       if (error != 0)
       {
+        Marshal.FreeHGlobal(panel_ptr);
+        enableSync2(pcName, macAddr, true);
         return error;
       }
 
@@ -475,6 +489,7 @@ namespace WinVWInsideSdkIF_pelvilia
       Int32 error = GetVWConfigItemsDB(1, computerName, ref config_info, 9,0, ref view, ref vport, ref panel_type, panel_ptr);
       if (error != 0)
       {
+        Marshal.FreeHGlobal(panel_ptr);
         return error;
       }
 
@@ -482,6 +497,7 @@ namespace WinVWInsideSdkIF_pelvilia
       error = readConfigData(1, null, wall);
       if (error != 0)
       {
+        Marshal.FreeHGlobal(panel_ptr);
         return error;
       }
 
@@ -489,9 +505,11 @@ namespace WinVWInsideSdkIF_pelvilia
       error = GetVWConfigItemsDB(1, null, ref config_info, 10, 0, ref view, ref vport, ref panel_type, panel_ptr);
       if (error != 0)
       {
+        Marshal.FreeHGlobal(panel_ptr);
         return error;
       }
 
+      Marshal.FreeHGlobal(panel_ptr);
       return 0;
     }
     /// <summary>
@@ -522,8 +540,9 @@ namespace WinVWInsideSdkIF_pelvilia
         panelInfo.edge.bottom = wall.panelTypes[i].PanelBezelBottom;
 
         byte[] model = Encoding.UTF8.GetBytes(wall.panelTypes[i].panelModel);
-        // model.Length must fit in panelInfo.model. The buffer is reused between types without
-        // being cleared, so a shorter name keeps bytes left over from the previous one.
+        // model.Length must fit in panelInfo.model. The buffer is reused between types, so it is
+        // cleared first; otherwise a shorter name would keep the tail of the previous one.
+        Array.Clear(panelInfo.model, 0, panelInfo.model.Length);
         Array.Copy(model, panelInfo.model, model.Length);
         // A physical size is used only when both dimensions are non-zero. Otherwise it falls back
         // to the pixel size.
@@ -568,7 +587,12 @@ namespace WinVWInsideSdkIF_pelvilia
       }
       //Add device boxlist and ports item to server
       VW_VPORT vport = new VW_VPORT(); ;
-      SollavikVWAPI.AddDeviceItemsToSvr(svrName, DataConverter.StringToUTF8Bytes(dev.devName), portCnt, 4, ref vport);
+      Int32 error = SollavikVWAPI.AddDeviceItemsToSvr(svrName, DataConverter.StringToUTF8Bytes(dev.devName), portCnt, 4, ref vport);
+      if (error != 0)
+      {
+        SollavikVWAPI.enableSync(svrName, true);
+        return error;
+      }
 
       // Init Boxlist
       int totalPort = 0;
@@ -604,7 +628,12 @@ namespace WinVWInsideSdkIF_pelvilia
           v_port.state = dev.boxList[i].portList[y].state;
           System.Array.Copy(dev.boxList[i].portList[y].EDID, v_port.EDID, 256);
 
-          SollavikVWAPI.AddDeviceItemsToSvr(svrName, DataConverter.StringToUTF8Bytes(dev.devName), totalPort, 5, ref v_port);
+          error = SollavikVWAPI.AddDeviceItemsToSvr(svrName, DataConverter.StringToUTF8Bytes(dev.devName), totalPort, 5, ref v_port);
+          if (error != 0)
+          {
+            SollavikVWAPI.enableSync(svrName, true);
+            return error;
+          }
           totalPort++;
         }
       }
@@ -746,9 +775,8 @@ namespace WinVWInsideSdkIF_pelvilia
           vw.vwServerName = info.vwInfo[i].vwServerName;
           if (info.vwInfo[i].vwName[0] != 0)
           {
-            // Unlike getSvrInfo, the whole 128-byte array is decoded here, so the name keeps its
-            // trailing NUL characters.
-            vw.vwName = Encoding.UTF8.GetString(info.vwInfo[i].vwName);
+            // As in getSvrInfo, the name ends at the first NUL.
+            vw.vwName = Encoding.UTF8.GetString(info.vwInfo[i].vwName).Split('\0')[0];
           }
           else
           {
@@ -849,8 +877,7 @@ namespace WinVWInsideSdkIF_pelvilia
           return null;
         }))(panelPreviewList, header.panelIndex);
 
-        // For a panel index that is not in the dictionary, offset is not advanced past its data,
-        // so the next header is read from inside that data.
+        // A panel index that is not in the dictionary is skipped past as well.
         if (pdata != null)
         {
           Array.Clear(pdata.panelPreviewBuffer, 0, pdata.preview_buffer_size);
@@ -862,8 +889,8 @@ namespace WinVWInsideSdkIF_pelvilia
           Array.Copy(DataBuf, offset, pdata.panelPreviewBuffer, 0, header.datalen);
           pdata.panel_data_realSize = header.datalen;
           pdata.RefreshFlag = true;
-          offset += header.datalen;
         }
+        offset += header.datalen;
       }
       return 0;//no errors
     }
@@ -959,9 +986,6 @@ namespace WinVWInsideSdkIF_pelvilia
       PANEL_TYPE pnl = new PANEL_TYPE { model = new byte[128] };
       byte[] model = Encoding.UTF8.GetBytes(panelModel);
       Array.Copy(model, pnl.model, model.Length);
-      // This replaces the fixed buffer filled by the line above with an array exactly as long as
-      // the name.
-      pnl.model = Encoding.UTF8.GetBytes(panelModel);
       pnl.height = panel.PanelHeight;
       pnl.width = panel.PanelWidth;
       if (panel.PhysicalWidth != 0 && panel.PhysicalHeight != 0)
@@ -1180,6 +1204,7 @@ namespace WinVWInsideSdkIF_pelvilia
       Int32 error = AddVWConfigItemsDB(to, flieNameArray, ref config_info, 4, 0, ref view, ref vport, ref panel_type, panel_ptr);
       if (error != 0)
       {
+        Marshal.FreeHGlobal(panel_ptr);
         return error;
       }
 
@@ -1197,6 +1222,7 @@ namespace WinVWInsideSdkIF_pelvilia
         error = AddVWConfigItemsDB(to, flieNameArray, ref config_info, 7, i, ref view, ref vport, ref panel_type, panel_ptr);
         if (error != 0)
         {
+          Marshal.FreeHGlobal(panel_ptr);
           return error;
         }
       }
@@ -1235,6 +1261,7 @@ namespace WinVWInsideSdkIF_pelvilia
           error = AddVWConfigItemsDB(to, flieNameArray, ref config_info, 5, vportListIndex, ref view, ref vport, ref panel_type, panel_ptr);
           if (error != 0)
           {
+            Marshal.FreeHGlobal(panel_ptr);
             return error;
           }
           ++vportListIndex;
@@ -1271,6 +1298,7 @@ namespace WinVWInsideSdkIF_pelvilia
         error = AddVWConfigItemsDB(to, flieNameArray, ref config_info, 6, i, ref view, ref vport, ref panel_type, panel_ptr);
         if (error != 0)
         {
+          Marshal.FreeHGlobal(panel_ptr);
           return error;
         }
       }
@@ -1283,11 +1311,11 @@ namespace WinVWInsideSdkIF_pelvilia
         error = AddVWConfigItemsDB(to, flieNameArray, ref config_info, 8, i, ref view, ref vport, ref panel_type, panel_ptr);
         if (error != 0)
         {
+          Marshal.FreeHGlobal(panel_ptr);
           return error;
         }
       }
 
-      // The block is freed only on the success path. Every early return above leaves it allocated.
       Marshal.FreeHGlobal(panel_ptr);
       return error;
     }
@@ -1305,6 +1333,7 @@ namespace WinVWInsideSdkIF_pelvilia
       Int32 error = GetVWConfigItemsDB(from, fileName, ref config_info, 4, 0, ref view, ref vport, ref panel_type, panel_ptr);
       if (error != 0)
       {
+        Marshal.FreeHGlobal(panel_ptr);
         return error;
       }
 
@@ -1320,6 +1349,7 @@ namespace WinVWInsideSdkIF_pelvilia
           error = GetVWConfigItemsDB(from, fileName, ref config_info, 7, i, ref view, ref vport, ref panel_type, panel_ptr);
           if (error != 0)
           {
+            Marshal.FreeHGlobal(panel_ptr);
             return error;
           }
           vWall.viewInfo[i].DesktopHeight = view.height;
@@ -1339,6 +1369,7 @@ namespace WinVWInsideSdkIF_pelvilia
         error = GetVWConfigItemsDB(from, fileName, ref config_info, 5, i, ref view, ref vport, ref panel_type, panel_ptr);
         if (error != 0)
         {
+          Marshal.FreeHGlobal(panel_ptr);
           return error;
         }
         
@@ -1401,6 +1432,7 @@ namespace WinVWInsideSdkIF_pelvilia
         error = GetVWConfigItemsDB(from, fileName, ref config_info, 6, i, ref view, ref vport, ref panel_type, panel_ptr);
         if (error != 0)
         {
+          Marshal.FreeHGlobal(panel_ptr);
           return error;
         }
         PANEL_INFO mode = new PANEL_INFO();
@@ -1409,9 +1441,9 @@ namespace WinVWInsideSdkIF_pelvilia
         mode.PhysicalWidth = panel_type.physicalWidth;
         mode.PhysicalHeight = panel_type.physicalHeight;
         mode.PanelHeight = panel_type.height;
-        // DPI is copied into PanelSize unscaled here, while getPanelInfoDB divides it by 1000.
-        // Which scale a value has depends on the path it was read through.
-        mode.PanelSize = panel_type.DPI;
+        // writeConfigData stores the pixel diagonal over the panel size as DPI, so the size is
+        // the diagonal over DPI: 1920x1080 stored with DPI 40 gives 2202.9 / 40, about 55.
+        mode.PanelSize = Math.Sqrt(Math.Pow((double)panel_type.height, 2) + Math.Pow((double)panel_type.width, 2)) / panel_type.DPI;
         mode.PanelBezelLeft = panel_type.edge.left;
         mode.PanelBezelRight = panel_type.edge.right;
         mode.PanelBezelTop = panel_type.edge.top;
@@ -1434,6 +1466,7 @@ namespace WinVWInsideSdkIF_pelvilia
         error = GetVWConfigItemsDB(from, fileName, ref config_info, 8, i, ref view, ref vport, ref panel_type, panel_ptr);
         if (error != 0)
         {
+          Marshal.FreeHGlobal(panel_ptr);
           return error;
         }
         panel = (VW_PANEL)Marshal.PtrToStructure(panel_ptr, typeof(VW_PANEL));
@@ -1546,6 +1579,7 @@ namespace WinVWInsideSdkIF_pelvilia
       // The region index is reset after loading, so the caller always starts at region 0 whatever
       // order the panels came in.
       vWall.regionIndex = 0;
+      Marshal.FreeHGlobal(panel_ptr);
       return error;
     }
     /// <summary>
@@ -1557,6 +1591,8 @@ namespace WinVWInsideSdkIF_pelvilia
       {
         return 2;
       }
+      // writeConfigData saves under the wall's cfgName.
+      vWall.cfgName = cfgName;
       return writeConfigData(3, null, vWall);
     }
     /// <summary>
@@ -1578,6 +1614,7 @@ namespace WinVWInsideSdkIF_pelvilia
       Int32 error = AddVWConfigItemsDB(2, fileNameArray, ref config_info, 9, 0, ref view, ref vport, ref panel_type, panel_ptr);
       if (error != 0)
       {
+        Marshal.FreeHGlobal(panel_ptr);
         return error;
       }
 
@@ -1585,11 +1622,13 @@ namespace WinVWInsideSdkIF_pelvilia
       error = writeConfigData(2, fileName, vWall);
       if (error != 0)
       {
+        Marshal.FreeHGlobal(panel_ptr);
         return error;
       }
 
       //store into file
       error = AddVWConfigItemsDB(2, fileNameArray, ref config_info, 10, 0, ref view, ref vport, ref panel_type, panel_ptr);
+      Marshal.FreeHGlobal(panel_ptr);
       return error;
     }
     /// <summary>
@@ -1674,8 +1713,12 @@ namespace WinVWInsideSdkIF_pelvilia
       }
       Int64 hsvr = 0;
       List<SollavikOvelrayContent> overlayList = new List<SollavikOvelrayContent>();
-      // getSvrInfo returns null for an unknown server, and the loop below would then throw.
+      // getSvrInfo returns null for an unknown server.
       SMIVW_SVR_INFO_CS svrInfo = getSvrInfo(hsvr, svrName);
+      if (svrInfo == null)
+      {
+        return null;
+      }
 
       for (int i = 0; i < svrInfo.vwOverlayInfo.Count; i++)
       {
@@ -1712,6 +1755,10 @@ namespace WinVWInsideSdkIF_pelvilia
       Int64 hsvr = 0;
       List<SollavikVWInput> inputlist = new List<SollavikVWInput>();
       SMIVW_SVR_INFO_CS svrInfo = getSvrInfo(hsvr, svrName);
+      if (svrInfo == null)
+      {
+        return null;
+      }
 
       for (int i = 0; i < svrInfo.vwInputInfo.Count; i++)
       {
@@ -1837,17 +1884,21 @@ namespace WinVWInsideSdkIF_pelvilia
       }
 
       SOLLAVIK_SVR_PANELTYPES_CFG pPanelTypesCfg = new SOLLAVIK_SVR_PANELTYPES_CFG();
-      // The struct is filled by copying whatever bytes sit in a freshly allocated unmanaged block,
-      // and that block is never freed here; GetServerPanelTypeList then overwrites the struct
-      // through the ref argument.
-      pPanelTypesCfg = (SOLLAVIK_SVR_PANELTYPES_CFG)Marshal.PtrToStructure(Marshal.AllocHGlobal(Marshal.SizeOf(typeof(SOLLAVIK_SVR_PANELTYPES_CFG))), typeof(SOLLAVIK_SVR_PANELTYPES_CFG));
+      // The struct, with its fixed arrays, is built from a zeroed unmanaged block, which is then
+      // freed; GetServerPanelTypeList overwrites the struct through the ref argument.
+      int cfgSize = Marshal.SizeOf(typeof(SOLLAVIK_SVR_PANELTYPES_CFG));
+      IntPtr cfg_ptr = Marshal.AllocHGlobal(cfgSize);
+      Marshal.Copy(new byte[cfgSize], 0, cfg_ptr, cfgSize);
+      pPanelTypesCfg = (SOLLAVIK_SVR_PANELTYPES_CFG)Marshal.PtrToStructure(cfg_ptr, typeof(SOLLAVIK_SVR_PANELTYPES_CFG));
+      Marshal.FreeHGlobal(cfg_ptr);
       Int32 error = SollavikVWAPI.GetServerPanelTypeList(svrName, ref pPanelTypesCfg);
       if (error != 0)
       {
         return error;
       }
 
-      // PanelSize and the bezels are copied unscaled, as the server reports them.
+      // The bezels are copied unscaled, as the server reports them; PanelSize is worked back from
+      // the stored DPI, as in readConfigData.
       for (int i = 0; i < pPanelTypesCfg.numPanelType; i++)
       {
         PANEL_INFO mode = new PANEL_INFO();
@@ -1855,7 +1906,7 @@ namespace WinVWInsideSdkIF_pelvilia
         mode.PanelHeight = pPanelTypesCfg.panelTypeList[i].height;
         mode.PhysicalWidth = pPanelTypesCfg.panelTypeList[i].physicalWidth;
         mode.PhysicalHeight = pPanelTypesCfg.panelTypeList[i].physicalHeight;
-        mode.PanelSize = pPanelTypesCfg.panelTypeList[i].DPI;
+        mode.PanelSize = Math.Sqrt(Math.Pow((double)mode.PanelHeight, 2) + Math.Pow((double)mode.PanelWidth, 2)) / pPanelTypesCfg.panelTypeList[i].DPI;
         mode.PanelBezelLeft = pPanelTypesCfg.panelTypeList[i].edge.left;
         mode.PanelBezelRight = pPanelTypesCfg.panelTypeList[i].edge.right;
         mode.PanelBezelTop = pPanelTypesCfg.panelTypeList[i].edge.top;
@@ -1881,8 +1932,8 @@ namespace WinVWInsideSdkIF_pelvilia
       {
         return 2;
       }
-      // Probes region slots 0 to 127 and keeps those the server returns. A new unmanaged block is
-      // allocated on every pass and none are freed.
+      // Probes region slots 0 to 127 and keeps those the server returns. Each pass allocates an
+      // unmanaged block and frees it at its end.
       for (int i = 0; i < 128; ++i)
       {
         var panel = new VW_PANEL();
@@ -1917,6 +1968,7 @@ namespace WinVWInsideSdkIF_pelvilia
             vwall.setPortMapState(portindex, 1, panel.shapeIndex);
           }
         }
+        Marshal.FreeHGlobal(panel_ptr);
       }
       return 0;
     }

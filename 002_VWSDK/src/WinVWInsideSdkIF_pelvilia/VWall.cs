@@ -637,8 +637,8 @@ namespace WinVWInsideSdkIF_pelvilia
         *************************************************/
         public PANEL_INFO panelType(int region)
         {
-            // Returns null when the stored type index is past the end of panelTypes.
-            if (panelTypes.Count <= ShapePanelTypeIndex[region])
+            // Returns null when the stored type index is unset (-1) or past the end of panelTypes.
+            if (ShapePanelTypeIndex[region] < 0 || panelTypes.Count <= ShapePanelTypeIndex[region])
             {
                 return null;
             }
@@ -696,10 +696,9 @@ namespace WinVWInsideSdkIF_pelvilia
         *************************************************/
         public PANEL_INFO panelType()
         {
-            // The current region's type index is used directly. It must be valid whenever
-            // panelTypes is non-empty.
+            // Returns null when the current region's type index is unset (-1).
             if (panelTypes.Count == 0 ||
-                    regionIndex == -1)
+                    regionIndex == -1 || ShapePanelTypeIndex[regionIndex] < 0)
             {
                 return null;
             }
@@ -929,7 +928,7 @@ namespace WinVWInsideSdkIF_pelvilia
         *************************************************/
         public string getShapePanelModel()
         {
-            if (panelTypes.Count == 0 || regionIndex == -1)
+            if (panelTypes.Count == 0 || regionIndex == -1 || ShapePanelTypeIndex[regionIndex] < 0)
             {
                 return string.Empty;
             }
@@ -945,7 +944,7 @@ namespace WinVWInsideSdkIF_pelvilia
         *************************************************/
         public string getShapePanelModel(int region)
         {
-            if (panelTypes.Count == 0 || region == -1)
+            if (panelTypes.Count == 0 || region == -1 || ShapePanelTypeIndex[region] < 0)
             {
                 return string.Empty;
             }
@@ -2979,7 +2978,8 @@ namespace WinVWInsideSdkIF_pelvilia
             {
                 return -1;
             }
-            return getNumLogicPanels(regionIndex);
+            // The overload counts regions from 1.
+            return getNumLogicPanels(regionIndex + 1);
         }
         /*************************************************
         Function: getNumVPort
