@@ -447,7 +447,7 @@ namespace VideoWallDesigner
         /// <summary>
         /// A double-click on a panel opens the output-port dialog, but only on the Deploy tab and
         /// only once a deployment exists (any state other than NOT_CREATE). Clicks on the
-        /// background are ignored.
+        /// background or a marker are ignored.
         /// </summary>
         private void MapPanelPort(object sender, MouseButtonEventArgs e)
         {
@@ -466,6 +466,8 @@ namespace VideoWallDesigner
                         {
                             var focus = FocusManager.GetFocusedElement(this) as DependencyObject;
                             VWPanel panel = WorkingArea.ItemContainerGenerator.ItemFromContainer(focus) as VWPanel;
+                            // A marker is no panel and has no port.
+                            if (panel == null) return;
                             MapPort mapPort = new MapPort(panel);
                             // The centre is truncated to whole canvas units and then scaled by the
                             // zoom percentage. Example: Left 100, Width 301 and zoom 70 give
@@ -1016,6 +1018,8 @@ namespace VideoWallDesigner
         #region 快捷键
         private void Window_KeyDown(object sender, KeyEventArgs e)
         {
+            // Removed first so the handler stays attached once, however often this runs.
+            RemoveHandler(Keyboard.KeyDownEvent, new KeyEventHandler(HandleKeyDownEvent));
             AddHandler(Keyboard.KeyDownEvent, new KeyEventHandler(HandleKeyDownEvent));
         }
         #endregion
@@ -1090,7 +1094,8 @@ namespace VideoWallDesigner
         private void NewSolution(object sender, MouseButtonEventArgs e)
         {            
             // The prompt appears only while needSaveFlag is set. Yes saves through the Save icon
-            // handler before clearing, No clears straight away, and Cancel keeps everything.
+            // handler and clears only once the save has cleared needSaveFlag, No clears straight
+            // away, and Cancel keeps everything.
             if (needSaveFlag)
             {
                 string info, title;
@@ -1115,7 +1120,8 @@ namespace VideoWallDesigner
                         };
                         Save.RaiseEvent(ev);
 
-                        ClearAllInfo();
+                        if (!needSaveFlag)
+                            ClearAllInfo();
                         break;
                     case MessageBoxResult.No:
                         ClearAllInfo();
@@ -1293,8 +1299,10 @@ namespace VideoWallDesigner
                             RoutedEvent = Image.MouseLeftButtonDownEvent
                         };
                         // Saving must come before loadAndRecover. The Save handler writes to the
-                        // current SolutionFilePath, which the load then replaces.
+                        // current SolutionFilePath, which the load then replaces. An unsaved
+                        // design (dialog cancelled or write failed) is kept and nothing is loaded.
                         Save.RaiseEvent(ev);
+                        if (needSaveFlag) return;
                         break;
                     case MessageBoxResult.No:
                         break;
@@ -1404,8 +1412,8 @@ namespace VideoWallDesigner
         /// </summary>
         private bool save()
         {
-            // Returns false only when the file dialog is dismissed. A failed write is reported
-            // inside save(string), and this method still returns true.
+            // Returns false when the file dialog is dismissed or the write fails. A failed write
+            // is reported inside save(string), which clears needSaveFlag only on success.
             if (SolutionFilePath.Equals(string.Empty))
             {
                 Microsoft.Win32.SaveFileDialog dialog = new Microsoft.Win32.SaveFileDialog();
@@ -1436,7 +1444,7 @@ namespace VideoWallDesigner
                 }
                 save(SolutionFilePath);
             }
-            return true;
+            return !needSaveFlag;
         }
 
         /// <summary>
@@ -1757,6 +1765,7 @@ namespace VideoWallDesigner
                 VWPanel selectedPanel = null;
                 for (int i = totalNumber - 1; i >= 0; i--)
                 {
+                    selectedPanel = null;
                     foreach (ICanvasItem panel in WorkingArea.SelectedItems)
                     {
                         if (panel.Equals(PanelLayerList[i]))
@@ -1824,6 +1833,7 @@ namespace VideoWallDesigner
                 VWPanel selectedPanel = null;
                 for (int i = 0; i < totalNumber; i++)
                 {
+                    selectedPanel = null;
                     foreach (ICanvasItem panel in WorkingArea.SelectedItems)
                     {
                         if (panel.Equals(PanelLayerList[i]))
@@ -2037,6 +2047,9 @@ namespace VideoWallDesigner
                         Background = new ImageBrush(BitmapHelpers.ToBitmapImage(bitmap))
                     };
                 }
+                // The mask image holds its own copy of the pixels.
+                g.Dispose();
+                bitmap.Dispose();
                 // The mask sits at layer -1, below the panels, which start at 0.
                 AddPreviewToCanvas(_previewPart, -1);
                 PreviewPartIcon.Foreground = new SolidColorBrush(Colors.Green);

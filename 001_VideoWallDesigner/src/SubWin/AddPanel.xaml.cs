@@ -152,9 +152,10 @@ namespace VideoWallDesigner.SubWin
          *********************************************/
         private void NumberTextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            // Only main-row or keypad digit keys pass. Every other key is marked handled.
+            // Only unshifted main-row or keypad digit keys pass. Every other key is marked
+            // handled.
             TextBox currentItem = sender as TextBox;
-            if ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))   //数字键盘，大键盘
+            if ((e.Key >= Key.D0 && e.Key <= Key.D9 && (Keyboard.Modifiers & ModifierKeys.Shift) != ModifierKeys.Shift) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))   //数字键盘，大键盘
             {
                 e.Handled = false;    //当e.Handled=false表示该事件将会在后续路由中传递到目标源
             }
@@ -171,7 +172,7 @@ namespace VideoWallDesigner.SubWin
         private void RealNumberTextBox_KeyDown(object sender, KeyEventArgs e)
         {
             TextBox currentItem = sender as TextBox;
-            if ((e.Key >= Key.D0 && e.Key <= Key.D9) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))   //数字键盘，大键盘
+            if ((e.Key >= Key.D0 && e.Key <= Key.D9 && (Keyboard.Modifiers & ModifierKeys.Shift) != ModifierKeys.Shift) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))   //数字键盘，大键盘
             {
                 e.Handled = false;    //当e.Handled=false表示该事件将会在后续路由中传递到目标源
             }

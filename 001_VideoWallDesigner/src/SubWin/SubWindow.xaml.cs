@@ -77,11 +77,17 @@ namespace VideoWallDesigner.SubWin
 
         /// <summary>
         /// Only values that differ from the main window are written back. needSaveFlag is set only
-        /// when something changed, so an unchanged Apply leaves the document unmarked.
+        /// when something changed, so an unchanged Apply leaves the document unmarked. With no
+        /// canvas there is nothing to write back, and the dialog just closes.
         /// </summary>
         private void Apply_Click(object sender, RoutedEventArgs e)
         {
             MainWindow mv = System.Windows.Application.Current.MainWindow as MainWindow;
+            if (mv._canvas == null)
+            {
+                this.Close();
+                return;
+            }
             if ((_panelViewModel.Width != mv._canvas.Width || _panelViewModel.Height != mv._canvas.Height) ||
                 (!_panelViewModel.ArtWallTitle.Equals(mv._selectPanelInfo.ArtWallTitle)))
             {
@@ -237,8 +243,8 @@ namespace VideoWallDesigner.SubWin
         }
 
         /// <summary>
-        /// Only top-row and keypad digit keys are left unhandled; every other key is marked
-        /// handled.
+        /// Only keypad and unshifted top-row digit keys are left unhandled; every other key is
+        /// marked handled.
         /// </summary>
         private void NumberTextBox_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
         {
@@ -249,7 +255,7 @@ namespace VideoWallDesigner.SubWin
                 e.Handled = false;
             }
             // 限制输入:仅限0-9数字类型
-            else if ((e.Key >= Key.D0 && e.Key <= Key.D9))
+            else if ((e.Key >= Key.D0 && e.Key <= Key.D9) && (Keyboard.Modifiers & ModifierKeys.Shift) != ModifierKeys.Shift)
             {
                 e.Handled = false;
             }

@@ -20,7 +20,7 @@ namespace VideoWallDesigner.SubWin
 
         /// <summary>
         /// Panel edited by this dialog. It is assigned only in PanelConfig_Loaded, and Reset and
-        /// Apply read it from there.
+        /// Apply read it from there. It stays null when no panel is selected or focused.
         /// </summary>
         private VWPanel selectedPanel;
 
@@ -54,6 +54,8 @@ namespace VideoWallDesigner.SubWin
                 // window, which need not be the first selected item.
                 DependencyObject focusedObject = FocusManager.GetFocusedElement(mainWin) as DependencyObject;
                 selectedPanel = mainWin.WorkingArea.ItemContainerGenerator.ItemFromContainer(focusedObject) as VWPanel;
+                // Focus off a panel picks none, and the defaults stay as with nothing selected.
+                if (selectedPanel == null) return;
                 _panelViewModel.ID = selectedPanel.ID;
                 _panelViewModel.Width = selectedPanel.Width;
                 _panelViewModel.Height = selectedPanel.Height;
@@ -109,10 +111,11 @@ namespace VideoWallDesigner.SubWin
 
         /// <summary>
         /// Reloads the panel's own values and drops any edits. Marker coordinates and states are
-        /// not reloaded; they were read once on load.
+        /// not reloaded; they were read once on load. With no panel there is nothing to reload.
         /// </summary>
         private void Reset_Click(object sender, RoutedEventArgs e)
         {
+            if (selectedPanel == null) return;
             _panelViewModel.ID = selectedPanel.ID;
             _panelViewModel.Width = selectedPanel.Width;
             _panelViewModel.Height = selectedPanel.Height;
@@ -136,6 +139,12 @@ namespace VideoWallDesigner.SubWin
 
         private void Apply_Click(object sender, RoutedEventArgs e)
         {
+            // With no panel there is nothing to apply, and the dialog just closes.
+            if (selectedPanel == null)
+            {
+                Close();
+                return;
+            }
             // Opposite bezels must sum to strictly less than the size, e.g. Width 100 with Left 50
             // and Right 50 is rejected.
             if (_panelViewModel.Left + _panelViewModel.Right < _panelViewModel.Width
@@ -206,14 +215,14 @@ namespace VideoWallDesigner.SubWin
         private void NumberTextBox_KeyDown(object sender, KeyEventArgs e)
         {
             TextBox txt = sender as TextBox;
-            // Only digit keys, top row or numpad, are left unhandled. Any other key is marked
-            // handled here.
+            // Only digit keys, unshifted top row or numpad, are left unhandled. Any other key is
+            // marked handled here.
             if (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9)
             {
                 e.Handled = false;
 
             }
-            else if (e.Key >= Key.D0 && e.Key <= Key.D9)
+            else if (e.Key >= Key.D0 && e.Key <= Key.D9 && (Keyboard.Modifiers & ModifierKeys.Shift) != ModifierKeys.Shift)
             {
                 e.Handled = false;
             }
@@ -234,7 +243,7 @@ namespace VideoWallDesigner.SubWin
                 e.Handled = false;
 
             }
-            else if (e.Key >= Key.D0 && e.Key <= Key.D9)
+            else if (e.Key >= Key.D0 && e.Key <= Key.D9 && (Keyboard.Modifiers & ModifierKeys.Shift) != ModifierKeys.Shift)
             {
                 e.Handled = false;
             }

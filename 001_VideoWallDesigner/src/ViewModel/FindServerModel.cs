@@ -274,14 +274,15 @@ namespace VideoWallDesigner.ViewModel {
         }
         /// <summary>
         /// Reverse DNS runs on its own thread so the lookup does not block the ping completion
-        /// callback.
+        /// callback. A ping that ended in an error has no reply. Each Ping is disposed once done.
         /// </summary>
         private void _myPing_PingCompleted(object sender, PingCompletedEventArgs e) {
-            string ip = e.Reply.Address.ToString();
-            if (e.Reply.Status == IPStatus.Success) {
+            string ip = e.Reply?.Address?.ToString();
+            if (e.Reply?.Status == IPStatus.Success) {
                 System.Threading.Thread thread = new System.Threading.Thread(ThreadGetHostNameByIP);
                 thread.Start(ip);
             }
+            ((Ping)sender).Dispose();
         }
 
         /// <summary>

@@ -702,7 +702,7 @@ namespace VideoWallDesigner.ViewModel
             // An empty canvas always gets ID 1.
             if (number > 0)
             {
-                int[] usedIds = new int[256];
+                int[] usedIds = new int[number];
                 for (int i = 0; i < number; i++)
                 {
                     usedIds[i] = 0;
@@ -714,10 +714,11 @@ namespace VideoWallDesigner.ViewModel
                     if (item.GetType().Equals(typeof(VWPanel)))
                     {
                         VWPanel itemX = item as VWPanel;
-                        // Each ID is used directly as an index into the 256-slot array, so every
-                        // panel ID must be from 0 to 255. Slot 0 is never checked, so a panel with
-                        // ID 0 reserves nothing.
-                        usedIds[itemX.ID] = itemX.ID;
+                        // Each ID is used directly as an index into the array. IDs of number or
+                        // more lie beyond the search below and are skipped. Slot 0 is never
+                        // checked, so a panel with ID 0 reserves nothing.
+                        if (itemX.ID < number)
+                            usedIds[itemX.ID] = itemX.ID;
                     }
                 }
                 // Only IDs 1 to number-1 are searched. Example: with 10 items and panels numbered
