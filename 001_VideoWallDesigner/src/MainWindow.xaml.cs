@@ -717,16 +717,16 @@ namespace VideoWallDesigner
         /// </summary>
         private void get8KpicSizeByRatio(ref double width, ref double height, double Ratio_W, double Ratio_H)
         {
-            int Horizontal = 7680; //8k
-            int Vertical   = 4320; //8k
+            int Horizontal = VideoWall.MaxInputWidth; //8k
+            int Vertical   = VideoWall.MaxInputHeight; //8k
 
             width = Horizontal / Ratio_W;
             height = Vertical / Ratio_H;
         }
         private void get8KpicSize(ref double width, ref double height, int DPI)
         {
-            int Horizontal = 7680; //8k
-            int Vertical = 4320; //8k
+            int Horizontal = VideoWall.MaxInputWidth; //8k
+            int Vertical = VideoWall.MaxInputHeight; //8k
 
             double diagonalPixel = Math.Sqrt(Horizontal * Horizontal + Vertical * Vertical);
             double diagonalInch = diagonalPixel / DPI;
@@ -805,7 +805,7 @@ namespace VideoWallDesigner
                         case MessageBoxResult.No:
                             if (myDeploy.ActiveServer != null)
                             {
-                                if(myDeploy.SelectedWall.Name.Equals("Empty Slot"))
+                                if(myDeploy.SelectedWall.Name.Equals(DeployViewModel.EmptySlot))
                                     myDeploy.DeployState = SOLLAVIK_DEPLOY_STATE.NOT_CREATE;
                                 else
                                     myDeploy.DeployState = SOLLAVIK_DEPLOY_STATE.SETUP;
@@ -817,7 +817,7 @@ namespace VideoWallDesigner
                 {
                     if (myDeploy.ActiveServer != null)
                     {
-                        if (myDeploy.SelectedWall.Name.Equals("Empty Slot"))
+                        if (myDeploy.SelectedWall.Name.Equals(DeployViewModel.EmptySlot))
                             myDeploy.DeployState = SOLLAVIK_DEPLOY_STATE.NOT_CREATE;
                         else
                             myDeploy.DeployState = SOLLAVIK_DEPLOY_STATE.SETUP;
@@ -840,8 +840,8 @@ namespace VideoWallDesigner
                     {
                         if (panel.GetType().Equals(typeof(VWPanel)))
                         {
-                            VWPanel my = (VWPanel)panel;
-                            my.IsHitTestVisible = true;
+                            VWPanel vwPanel = (VWPanel)panel;
+                            vwPanel.IsHitTestVisible = true;
                         }
                     }
                 }
@@ -883,8 +883,8 @@ namespace VideoWallDesigner
                             {
                                 if (panel.GetType().Equals(typeof(VWPanel)))
                                 {
-                                    VWPanel my = (VWPanel)panel;
-                                    my.changeMapInformation(0);
+                                    VWPanel vwPanel = (VWPanel)panel;
+                                    vwPanel.changeMapInformation(0);
                                 }
                             }
 
@@ -1193,7 +1193,7 @@ namespace VideoWallDesigner
                             // The model string is "ArtWallType:" followed by the ID, as
                             // save(string) writes it. The part after the colon becomes the panel
                             // ID.
-                            string[] id = panelPos.panelModel.Split(':');
+                            string[] modelParts = panelPos.panelModel.Split(':');
 
                             // The file stores panel centres, so half the size is subtracted to get
                             // the top-left corner. PhysicalWidth is an int, so the half is
@@ -1201,13 +1201,13 @@ namespace VideoWallDesigner
                             // loaded panel gets a Dpi of 96.
                             VWPanel panelNormal = new VWPanel(panelPos.PointX-panel.PhysicalWidth/2, panelPos.PointY - panel.PhysicalHeight / 2, panel.PhysicalWidth, panel.PhysicalHeight)
                             {
-                                ID = int.Parse(id[1].ToString()),
+                                ID = int.Parse(modelParts[1]),
                                 Horizontal = panel.PanelWidth,
                                 Vertical = panel.PanelHeight,
                                 Dpi = 96,
                                 Angle = panelPos.RotateDegree,
                                 BorderThickness = new Thickness(panel.PanelBezelLeft, panel.PanelBezelTop, panel.PanelBezelRight, panel.PanelBezelBottom),
-                                Background = new DrawingBrush(_selectPanelInfo.DrawMyText(id[1].ToString(), panel.PhysicalWidth, panel.PhysicalHeight)),
+                                Background = new DrawingBrush(_selectPanelInfo.DrawMyText(modelParts[1], panel.PhysicalWidth, panel.PhysicalHeight)),
                                 ReferenceIndex = panelPos.ReferenceCoordinateIndex
                             };
 
@@ -1949,8 +1949,8 @@ namespace VideoWallDesigner
                 {
                     if (panel.GetType().Equals(typeof(VWPanel)))
                     {
-                        VWPanel my = (VWPanel)panel;
-                        my.IsHitTestVisible = true;
+                        VWPanel vwPanel = (VWPanel)panel;
+                        vwPanel.IsHitTestVisible = true;
                     }
                 }
             }
@@ -1970,12 +1970,12 @@ namespace VideoWallDesigner
                     {
                         if (panel.GetType().Equals(typeof(VWPanel)))
                         {
-                            VWPanel my = (VWPanel)panel;
+                            VWPanel vwPanel = (VWPanel)panel;
                             // Axis-aligned panels use their bounds. Any other angle uses the four
                             // rotated corners so the hole follows the tilt.
-                            if (my.Angle == 0 || my.Angle == 90 || my.Angle == 180 || my.Angle == 270)
+                            if (vwPanel.Angle == 0 || vwPanel.Angle == 90 || vwPanel.Angle == 180 || vwPanel.Angle == 270)
                             {
-                                var rect = my.Bounds;
+                                var rect = vwPanel.Bounds;
                                 System.Drawing.Point topleft = new System.Drawing.Point((int)rect.TopLeft.X, (int)rect.TopLeft.Y);
                                 System.Drawing.Point bottomleft = new System.Drawing.Point((int)rect.BottomLeft.X, (int)rect.BottomLeft.Y);
                                 System.Drawing.Point topright = new System.Drawing.Point((int)rect.TopRight.X, (int)rect.TopRight.Y);
@@ -1989,10 +1989,10 @@ namespace VideoWallDesigner
                             }
                             else
                             {
-                                System.Drawing.Point topleft = my.PointIntAfterRotation(my.Left, my.Top);
-                                System.Drawing.Point bottomleft = my.PointIntAfterRotation(my.Left, my.Top + my.Height);
-                                System.Drawing.Point topright = my.PointIntAfterRotation(my.Left + my.Width, my.Top);
-                                System.Drawing.Point bottomright = my.PointIntAfterRotation(my.Left + my.Width, my.Top + my.Height);
+                                System.Drawing.Point topleft = vwPanel.PointIntAfterRotation(vwPanel.Left, vwPanel.Top);
+                                System.Drawing.Point bottomleft = vwPanel.PointIntAfterRotation(vwPanel.Left, vwPanel.Top + vwPanel.Height);
+                                System.Drawing.Point topright = vwPanel.PointIntAfterRotation(vwPanel.Left + vwPanel.Width, vwPanel.Top);
+                                System.Drawing.Point bottomright = vwPanel.PointIntAfterRotation(vwPanel.Left + vwPanel.Width, vwPanel.Top + vwPanel.Height);
                                 System.Drawing.Point[] myPoints = new System.Drawing.Point[] { topleft, topright, bottomright, bottomleft };
                                 g.CompositingMode = CompositingMode.SourceCopy;
                                 g.FillPolygon(System.Drawing.Brushes.Transparent, myPoints, System.Drawing.Drawing2D.FillMode.Alternate);
@@ -2015,10 +2015,10 @@ namespace VideoWallDesigner
                     {
                         if (panel.GetType().Equals(typeof(VWPanel)))
                         {
-                            VWPanel my = (VWPanel)panel;
-                            if (my.Angle == 0 || my.Angle == 90 || my.Angle == 180 || my.Angle == 270)
+                            VWPanel vwPanel = (VWPanel)panel;
+                            if (vwPanel.Angle == 0 || vwPanel.Angle == 90 || vwPanel.Angle == 180 || vwPanel.Angle == 270)
                             {
-                                var rect = my.Bounds;
+                                var rect = vwPanel.Bounds;
                                 System.Drawing.Point topleft = new System.Drawing.Point((int)rect.TopLeft.X, (int)rect.TopLeft.Y);
                                 System.Drawing.Point bottomleft = new System.Drawing.Point((int)rect.BottomLeft.X, (int)rect.BottomLeft.Y);
                                 System.Drawing.Point topright = new System.Drawing.Point((int)rect.TopRight.X, (int)rect.TopRight.Y);
@@ -2029,10 +2029,10 @@ namespace VideoWallDesigner
                             }
                             else
                             {
-                                System.Drawing.Point topleft = my.PointIntAfterRotation(my.Left, my.Top);
-                                System.Drawing.Point bottomleft = my.PointIntAfterRotation(my.Left, my.Top + my.Height);
-                                System.Drawing.Point topright = my.PointIntAfterRotation(my.Left + my.Width, my.Top);
-                                System.Drawing.Point bottomright = my.PointIntAfterRotation(my.Left + my.Width, my.Top + my.Height);
+                                System.Drawing.Point topleft = vwPanel.PointIntAfterRotation(vwPanel.Left, vwPanel.Top);
+                                System.Drawing.Point bottomleft = vwPanel.PointIntAfterRotation(vwPanel.Left, vwPanel.Top + vwPanel.Height);
+                                System.Drawing.Point topright = vwPanel.PointIntAfterRotation(vwPanel.Left + vwPanel.Width, vwPanel.Top);
+                                System.Drawing.Point bottomright = vwPanel.PointIntAfterRotation(vwPanel.Left + vwPanel.Width, vwPanel.Top + vwPanel.Height);
                                 System.Drawing.Point[] myPoints = new System.Drawing.Point[] { topleft, topright, bottomright, bottomleft };
                                 g.CompositingMode = CompositingMode.SourceCopy;
                                 g.FillPolygon(System.Drawing.Brushes.Transparent, myPoints, System.Drawing.Drawing2D.FillMode.Alternate);
@@ -2061,8 +2061,8 @@ namespace VideoWallDesigner
                 {
                     if (panel.GetType().Equals(typeof(VWPanel)))
                     {
-                        VWPanel my = (VWPanel)panel;
-                        my.IsHitTestVisible = false;
+                        VWPanel vwPanel = (VWPanel)panel;
+                        vwPanel.IsHitTestVisible = false;
                     }
                 }
             }
@@ -2426,8 +2426,8 @@ namespace VideoWallDesigner
                                 case MessageBoxResult.Yes:
                                     // Only the first registered server is unregistered.
                                     Server server = Servers.getServerByName(regServerInfo[0].Name);
-                                    int re = server.unRegister("<SERVER_PASSWORD>");
-                                    if (re == 0)
+                                    int unregisterResult = server.unRegister("<SERVER_PASSWORD>");
+                                    if (unregisterResult == 0)
                                     {
                                         MainWindow mainwindow = (MainWindow)Application.Current.MainWindow;
                                         if(mainwindow.GetUIlanguage() == "EN")
@@ -2789,10 +2789,10 @@ namespace VideoWallDesigner
                         {
                             if (panel.GetType().Equals(typeof(VWPanel)))
                             {
-                                VWPanel my = (VWPanel)panel;
-                                double ratio_w = my.Horizontal / my.Width;
+                                VWPanel vwPanel = (VWPanel)panel;
+                                double ratio_w = vwPanel.Horizontal / vwPanel.Width;
                                 ratioWidthMin = (ratio_w < ratioWidthMin ? ratio_w : ratioWidthMin);
-                                double ratio_h = my.Vertical / my.Height;
+                                double ratio_h = vwPanel.Vertical / vwPanel.Height;
                                 ratioHeightMin = (ratio_h < ratioHeightMin ? ratio_h : ratioHeightMin);
                             }
                         }
