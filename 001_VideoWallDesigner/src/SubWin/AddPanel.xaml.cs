@@ -50,14 +50,14 @@ namespace VideoWallDesigner.SubWin
             MainWindow mainWindow = System.Windows.Application.Current.MainWindow as MainWindow;
             if (null != mainWindow)
             {
-                _panelViewModel.BlackX = ((CanvasItem)mainWindow._coordinateBlack).Left;
-                _panelViewModel.BlackY = ((CanvasItem)mainWindow._coordinateBlack).Top;
-                _panelViewModel.BlueX = ((CanvasItem)mainWindow._coordinateBlue).Left;
-                _panelViewModel.BlueY = ((CanvasItem)mainWindow._coordinateBlue).Top;
-                _panelViewModel.RedX = ((CanvasItem)mainWindow._coordinateRed).Left;
-                _panelViewModel.RedY = ((CanvasItem)mainWindow._coordinateRed).Top;
-                _panelViewModel.GreenX = ((CanvasItem)mainWindow._coordinateGreen).Left;
-                _panelViewModel.GreenY = ((CanvasItem)mainWindow._coordinateGreen).Top;
+                _panelViewModel.BlackX = mainWindow._coordinateBlack.Left;
+                _panelViewModel.BlackY = mainWindow._coordinateBlack.Top;
+                _panelViewModel.BlueX = mainWindow._coordinateBlue.Left;
+                _panelViewModel.BlueY = mainWindow._coordinateBlue.Top;
+                _panelViewModel.RedX = mainWindow._coordinateRed.Left;
+                _panelViewModel.RedY = mainWindow._coordinateRed.Top;
+                _panelViewModel.GreenX = mainWindow._coordinateGreen.Left;
+                _panelViewModel.GreenY = mainWindow._coordinateGreen.Top;
                 // Marker enabled state is stored as 1 or 0 rather than bool.
                 _panelViewModel.BlackState = (mainWindow._coordinateBlack.IsEnable) ? 1 : 0;
                 _panelViewModel.BlueState = (mainWindow._coordinateBlue.IsEnable) ? 1 : 0;
@@ -121,7 +121,7 @@ namespace VideoWallDesigner.SubWin
                 MainWindow mainwindow = System.Windows.Application.Current.MainWindow as MainWindow;
                 // The panel is placed on the canvas before the command is recorded. The do and
                 // undo delegates capture this same panelItem instance.
-                mainwindow.AddPanelToCanvas((ICanvasItem)panelItem);
+                mainwindow.AddPanelToCanvas(panelItem);
 
                 #region  Undo and Redo 命令初始化
                 mainwindow.myCommandManager.DoNewCommand(
@@ -154,7 +154,6 @@ namespace VideoWallDesigner.SubWin
         {
             // Only unshifted main-row or keypad digit keys pass. Every other key is marked
             // handled.
-            TextBox currentItem = sender as TextBox;
             if ((e.Key >= Key.D0 && e.Key <= Key.D9 && (Keyboard.Modifiers & ModifierKeys.Shift) != ModifierKeys.Shift) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))   //数字键盘，大键盘
             {
                 e.Handled = false;    //当e.Handled=false表示该事件将会在后续路由中传递到目标源
@@ -171,7 +170,6 @@ namespace VideoWallDesigner.SubWin
         /// </summary>
         private void RealNumberTextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            TextBox currentItem = sender as TextBox;
             if ((e.Key >= Key.D0 && e.Key <= Key.D9 && (Keyboard.Modifiers & ModifierKeys.Shift) != ModifierKeys.Shift) || (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9))   //数字键盘，大键盘
             {
                 e.Handled = false;    //当e.Handled=false表示该事件将会在后续路由中传递到目标源
@@ -203,9 +201,9 @@ namespace VideoWallDesigner.SubWin
                 }
 
                 // Text that is not an integer throws, and the exception text is shown.
-                int textBox = int.Parse(currentItem.Text);
-                currentItem.Text = textBox.ToString();
-                if ((0 < textBox) && (textBox <= 9999))
+                int number = int.Parse(currentItem.Text);
+                currentItem.Text = number.ToString();
+                if ((0 < number) && (number <= 9999))
                 {
                     return;
                 }
@@ -234,9 +232,9 @@ namespace VideoWallDesigner.SubWin
                     return;
                 }
 
-                double textBox = double.Parse(currentItem.Text);
-                currentItem.Text = textBox.ToString();
-                if ((0 <= textBox) && (textBox <= 9999))
+                double number = double.Parse(currentItem.Text);
+                currentItem.Text = number.ToString();
+                if ((0 <= number) && (number <= 9999))
                 {
                     return;
                 }
@@ -264,9 +262,9 @@ namespace VideoWallDesigner.SubWin
                     return;
                 }
 
-                double textBox = int.Parse(currentItem.Text);
-                currentItem.Text = textBox.ToString();
-                if ((0 <= textBox) && (textBox <= 360))
+                double number = int.Parse(currentItem.Text);
+                currentItem.Text = number.ToString();
+                if ((0 <= number) && (number <= 360))
                 {
                     return;
                 }
@@ -312,7 +310,7 @@ namespace VideoWallDesigner.SubWin
                 {
                     return;
                 }
-                double textBox = 0;
+                double number = 0;
                 // After a keystroke the caret sits just past the typed character, so index - 1 is
                 // the character just entered. A second or misplaced "-" is removed there.
                 int index = currentItem.SelectionStart;
@@ -334,19 +332,19 @@ namespace VideoWallDesigner.SubWin
                     {
                         return;
                     }
-                    textBox = double.Parse(currentItem.Text);
+                    number = double.Parse(currentItem.Text);
 
-                    double coordinateValue = textBox + _panelViewModel.GetCurrentReferenceCoordinateX();
+                    double coordinateValue = number + _panelViewModel.GetCurrentReferenceCoordinateX();
                     if (coordinateValue < 0)
                     {
-                        textBox = 0-_panelViewModel.GetCurrentReferenceCoordinateX();
+                        number = 0-_panelViewModel.GetCurrentReferenceCoordinateX();
                     }
                     else if (coordinateValue > 9999)
                     {
-                        textBox = 9999-_panelViewModel.GetCurrentReferenceCoordinateX();
+                        number = 9999-_panelViewModel.GetCurrentReferenceCoordinateX();
                     }
                     // Rewriting the text moves the caret, so it is put back at the end.
-                    currentItem.Text = textBox.ToString("f0");
+                    currentItem.Text = number.ToString("f0");
                     currentItem.SelectionStart = currentItem.Text.Length;
                 }
             }
@@ -369,7 +367,7 @@ namespace VideoWallDesigner.SubWin
                 {
                     return;
                 }
-                double textBox = 0;
+                double number = 0;
                 int index = currentItem.SelectionStart;
                 if (SubstringCount(currentItem.Text, "-") > 1)   //多个"-"
                 {
@@ -387,19 +385,19 @@ namespace VideoWallDesigner.SubWin
                     {
                         return;
                     }
-                    textBox = double.Parse(currentItem.Text);
+                    number = double.Parse(currentItem.Text);
 
-                    double coordinateValue = textBox + _panelViewModel.GetCurrentReferenceCoordinateY();
+                    double coordinateValue = number + _panelViewModel.GetCurrentReferenceCoordinateY();
                     if (coordinateValue < 0)
                     {
-                        textBox = 0-_panelViewModel.GetCurrentReferenceCoordinateY();
+                        number = 0-_panelViewModel.GetCurrentReferenceCoordinateY();
                     }
                     else if (coordinateValue > 9999)
                     {
-                        textBox = 9999-_panelViewModel.GetCurrentReferenceCoordinateY();
+                        number = 9999-_panelViewModel.GetCurrentReferenceCoordinateY();
                     }
                     
-                    currentItem.Text = textBox.ToString("f0");
+                    currentItem.Text = number.ToString("f0");
                     currentItem.SelectionStart = currentItem.Text.Length;
                 }
             }

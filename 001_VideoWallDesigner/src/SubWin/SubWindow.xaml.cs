@@ -248,7 +248,6 @@ namespace VideoWallDesigner.SubWin
         /// </summary>
         private void NumberTextBox_KeyDown(object sender, System.Windows.Input.KeyEventArgs e)
         {
-            TextBox textBox = sender as TextBox;
             // 限制输入:仅限0-9数字类型
             if (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9)
             {

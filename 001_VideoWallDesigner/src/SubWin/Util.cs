@@ -16,13 +16,10 @@ namespace VideoWallDesigner.SubWin
         /// </summary>
         internal static ImageSource ToImageSource(this System.Drawing.Icon icon)
         {
-            ImageSource imageSource =
-                Imaging.CreateBitmapSourceFromHIcon(
+            return Imaging.CreateBitmapSourceFromHIcon(
                     icon.Handle,
                     System.Windows.Int32Rect.Empty,
                     System.Windows.Media.Imaging.BitmapSizeOptions.FromEmptyOptions());
-
-            return imageSource;
         }
 
         /// <summary>

@@ -214,7 +214,6 @@ namespace VideoWallDesigner.SubWin
         //自建函数
         private void NumberTextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            TextBox txt = sender as TextBox;
             // Only digit keys, unshifted top row or numpad, are left unhandled. Any other key is
             // marked handled here.
             if (e.Key >= Key.NumPad0 && e.Key <= Key.NumPad9)
@@ -234,7 +233,6 @@ namespace VideoWallDesigner.SubWin
         //新添加数字类型调整，包括负数
         private void RealNumberTextBox_KeyDown(object sender, KeyEventArgs e)
         {
-            TextBox txt = sender as TextBox;
 
             // Like the digit filter, but a minus from the numpad or the main keyboard is also let
             // through so negative offsets can be typed.

@@ -56,7 +56,7 @@ namespace VideoWallDesigner.SubWin
                 configPanel.Rotate = templatePanel.Rotate;
                 // Template offsets are post-rotation positions. They are converted to the
                 // unrotated Left/Top the panel is constructed with.
-                VWPanel selectedPanel = new VWPanel(configPanel.LeftBeforeRotation(), configPanel.TopBeforeRotation(), configPanel.Width, configPanel.Height)
+                VWPanel panelItem = new VWPanel(configPanel.LeftBeforeRotation(), configPanel.TopBeforeRotation(), configPanel.Width, configPanel.Height)
                 {
                     ID = configPanel.ID,
                     Horizontal = configPanel.Horizontal,
@@ -67,16 +67,16 @@ namespace VideoWallDesigner.SubWin
                     Background = new System.Windows.Media.DrawingBrush(configPanel.DrawMyText(configPanel.ID.ToString(), configPanel.Width, configPanel.Height)),
                     ReferenceIndex = configPanel.ReferenceCoordinateIndex
                 };
-                mainWin.AddPanelToCanvas(selectedPanel);
+                mainWin.AddPanelToCanvas(panelItem);
                 // Every added panel gets its own undo entry, keyed by "Add" plus its ID.
-                mainWin.myCommandManager.DoNewCommand("Add" + selectedPanel.ID.ToString(),
+                mainWin.myCommandManager.DoNewCommand("Add" + panelItem.ID.ToString(),
                     delegate()
                     {
-                        ActionManager.add(selectedPanel);
+                        ActionManager.add(panelItem);
                     },
                     delegate()
                     {
-                        ActionManager.addUndo(selectedPanel);
+                        ActionManager.addUndo(panelItem);
                     });
             }
             // A template with no panels still returns true and leaves the canvas empty.

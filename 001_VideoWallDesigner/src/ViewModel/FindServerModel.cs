@@ -292,14 +292,14 @@ namespace VideoWallDesigner.ViewModel {
         private void ThreadGetHostNameByIP(object obj) {
             string ip = obj as string;
             if (!string.IsNullOrEmpty(ip)) {
-                string g = GetHostName(ip);
+                string hostName = GetHostName(ip);
                 string name = string.Empty;
-                if (g != null)
-                    name = g.Split('.')[0];
+                if (hostName != null)
+                    name = hostName.Split('.')[0];
                 else {
-                    g = GetHostName(ip);
-                    if (g != null)
-                        name = g.Split('.')[0];
+                    hostName = GetHostName(ip);
+                    if (hostName != null)
+                        name = hostName.Split('.')[0];
                     else {
                         return;
                     }

@@ -421,13 +421,11 @@ namespace VideoWallDesigner.ViewModel
             double offsetx = this.OffsetX;
             double angle = this.Rotate;
             double Pi = Math.PI;
-            double left = 0;
             // Rotate is in degrees and is converted to radians here. The formula treats OffsetX as
             // the left edge with the half-width and half-height rotated by the angle. Example:
             // Width 200, Height 100 and Rotate 0 give OffsetX. At Rotate 90 the result is OffsetX
             // + 0 - 50 - 100, which is OffsetX - 150.
-            left = offsetx + this.Width / 2 * Math.Cos(Pi / 180 * angle) - this.Height / 2 * Math.Sin((Pi / 180) * angle) - this.Width / 2;
-            return left;
+            return offsetx + this.Width / 2 * Math.Cos(Pi / 180 * angle) - this.Height / 2 * Math.Sin((Pi / 180) * angle) - this.Width / 2;
         }
 
         /// <summary>
@@ -439,12 +437,10 @@ namespace VideoWallDesigner.ViewModel
             double offsety = this.OffsetY;
             double angle = this.Rotate;
             double Pi = Math.PI;
-            double top = 0;
             // Pairs with LeftBeforeRotation, using sine for the width term and cosine for the
             // height term. Example: Width 200, Height 100 and Rotate 90 give OffsetY + 100 + 0 -
             // 50, which is OffsetY + 50. At Rotate 0 the result is OffsetY.
-            top = offsety + this.Width / 2 * Math.Sin(Pi / 180 * angle) + this.Height / 2 * Math.Cos((Pi / 180) * angle) - this.Height / 2;
-            return top;
+            return offsety + this.Width / 2 * Math.Sin(Pi / 180 * angle) + this.Height / 2 * Math.Cos((Pi / 180) * angle) - this.Height / 2;
         }
 
         /// <summary>

@@ -109,10 +109,10 @@ namespace VideoWallDesigner.ViewModel
             return panel;
         }
 
-        private bool InsertPanelParameter2ShapeTemplate(string ShapeName, List<panelInTemplate> panelList)
+        private bool InsertPanelParameter2ShapeTemplate(string fileName, List<panelInTemplate> panelList)
         {
             // For "2x2.xml" this gives "VideoWallDesigner.Resources.ShapeTemplate.2x2.xml".
-            string resourceName = "VideoWallDesigner.Resources.ShapeTemplate." + ShapeName;
+            string resourceName = "VideoWallDesigner.Resources.ShapeTemplate." + fileName;
             var doc = new XmlDocument();
             using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceName))
             {
