@@ -1,4 +1,4 @@
-// A short tour of the VWSDK jobs, as an application calls them, against the device stand-in
+// A short tour of the VWSDK, as an application calls it, against the device stand-in
 // (stubs/SOLLAVIK_VW_API). Each line prints "name: result"; 0 means success. No LAN discovery.
 using System;
 using System.Collections.Generic;
@@ -21,14 +21,14 @@ class Program
 
     static void Main()
     {
-        // 1. Start the SDK; the handler goes in before anything can raise an event.
+        // Start the SDK; the handler goes in before anything can raise an event.
         VideoWallAPP app = VideoWallAPP.initializeAPP(PRODUCT_TYPE.VIDEOWALL, SUB_TYPE.CONFIGURE_TOOL);
         app.Event.videoWallAPPEvent = (sender, e) => Print("event", e.evtNo + " " + e.evtMsg);
         Print("initializeAPP", app != null);
         Print("getInstance", VideoWallAPP.getInstance() == app);
         Print("checkConfigureFileVersion", VideoWallAPP.checkConfigureFileVersion());
 
-        // 2. Servers: localhost is registered by the first getServerList.
+        // Servers: localhost is registered by the first getServerList.
         ServerList list = app.getServerList();
         Print("getServerList", string.Join(", ", list.getAll().Select(s => s.ServerInfo.Name + "@" + s.ServerInfo.ComputerName + "/" + s.ServerInfo.IpAddress + " state " + s.ServerState)));
         Print("getRegisteredServerInfo", string.Join(", ", app.getRegisteredServerInfo().Select(i => i.Name + "@" + i.ComputerName + "/" + i.IpAddress + "/" + i.MacAddress)));
@@ -49,7 +49,7 @@ class Program
         Print("ServerState", server.ServerState);
         Print("connect", server.connect());
 
-        // 3. Video wall: sync, device of the catalogue and its ports.
+        // Video wall: sync, device of the catalogue and its ports.
         Print("Server.init", server.init());
         VideoWall wall = server._videoWall;
         Print("getSyncState", wall.getSyncState());
@@ -59,7 +59,7 @@ class Program
         Print("getDevice", wall.getDevice().Name + ", ports " + string.Join(" ", wall.getDevice().getLogicalPorts().Select(p => p.portLogicalID + ":" + p.mapFlag)));
         Print("getAvailablePortAll", string.Join(" ", wall.getAvailablePortAll().Select(p => p.portLogicalID)));
 
-        // 4. Shapes: an Art layout of two panels of the catalogue, and a 2x2 matrix.
+        // Shapes: an Art layout of two panels of the catalogue, and a 2x2 matrix.
         List<PanelType> types = app.getPanelTypeDatabase().getAll();
         Print("getPanelTypeDatabase", string.Join(", ", types.Select(t => t.name)));
         PanelType type = app.getPanelTypeDatabase().getPanelTypeByName("55inch-1920x1080");
@@ -97,13 +97,13 @@ class Program
         }
         Print("sendInputImage", wall.sendInputImage("Art", picture));
 
-        // 5. Panel to port mapping.
+        // Panel to port mapping.
         Print("mapPort panel 0 -> port 0", art.mapPort(0, 0));
         Print("mapPort panel 1 -> port 1", art.mapPort(1, 1));
         art = wall.getShapeByName("Art");
         Print("Art panels", string.Join(" ", art.Panels.Select(p => p.panelIndex + "->" + p.logicalPortNum)));
 
-        // 3. Sync again from the server, as an application does when it starts with shapes deployed.
+        // Sync again from the server, as an application does when it starts with shapes deployed.
         Print("Server.init", server.init());
         wall = server._videoWall;
         Print("getSyncState", wall.getSyncState());
@@ -118,7 +118,7 @@ class Program
         art = wall.getShapeByName("Art");
         Print("Art panels", string.Join(" ", art.Panels.Select(p => p.panelIndex + "->" + p.logicalPortNum)));
 
-        // 6. Start, stop and previews.
+        // Start, stop and previews.
         Print("start", art.start());
         PreviewSettings ps = new PreviewSettings();
         ps.w_scaling_factor = 0.25f;
@@ -146,7 +146,7 @@ class Program
         Print("stopPreview", art.stopPreview());
         Print("stop", art.stop());
 
-        // 4. Clone, rename and resize; a new sync shows what the server keeps; delete.
+        // Clone, rename and resize; a new sync shows what the server keeps; delete.
         string clone = wall.cloneShape("Matrix", false);
         Print("cloneShape Matrix", clone + " (error " + wall.getLastErrorCode() + ")");
         Print("updateShape rename Matrix -> Lobby", wall.updateShape("Matrix", "Lobby"));
@@ -158,7 +158,7 @@ class Program
         Print("deleteAllShape", wall.deleteAllShape());
         Print("getShapeList", wall.getShapeList().Count);
 
-        // 7. Sources and destination windows.
+        // Sources and destination windows.
         Print("createSource cam1", wall.createSource("cam1"));
         Print("createDestWindow win1", wall.createDestWindow("win1"));
         Print("getSourceList", string.Join(", ", wall.getSourceList().Select(s => s.name)));
@@ -168,7 +168,7 @@ class Program
         Print("deleteSource cam1", wall.deleteSource("cam1") + ", left " + wall.getSourceList().Count);
         Print("deleteDestWindow win1", wall.deleteDestWindow("win1") + ", left " + wall.getDestWindowList().Count);
 
-        // 8. Shape template files and catalogues.
+        // Shape template files and catalogues.
         string dir = Path.Combine(Path.GetTempPath(), "VWSDKExample");
         Directory.CreateDirectory(dir);
         string dsr = Path.Combine(dir, "TwoPanels.dsr");

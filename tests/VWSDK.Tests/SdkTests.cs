@@ -31,7 +31,7 @@ namespace VWSDK.Tests
 
         public Server Localhost => App.getServerList().getServerByName("localhost");
 
-        // Stop (job 1): Destroy does not reset the singleton, so it runs once all tests are done;
+        // Destroy does not reset the singleton, so it runs once all tests are done;
         // a failure is reported as a cleanup failure of the run.
         public void Dispose()
         {
@@ -78,7 +78,7 @@ namespace VWSDK.Tests
 
         static string TempFile(string ext) => Path.Combine(Path.GetTempPath(), "vwsdk-test-" + Guid.NewGuid().ToString("N") + ext);
 
-        [Fact] // job 1
+        [Fact]
         public void Start_GivesOneInstance_AndDeliversEvents()
         {
             Assert.Same(fx.App, VideoWallAPP.getInstance());
@@ -87,7 +87,7 @@ namespace VWSDK.Tests
             new Event().sendEvent(Event.Notification.CREATE, "before a handler is assigned");
         }
 
-        [Fact] // job 2
+        [Fact]
         public void Servers_ListRegisterUnregister_ConnectDisconnect_RefusedKey()
         {
             ServerList list = fx.App.getServerList();
@@ -115,7 +115,7 @@ namespace VWSDK.Tests
             Assert.False(Seen(Event.Notification.SMIVW_EVENT_KEY_MATCH));
         }
 
-        [Fact] // job 3
+        [Fact]
         public void VideoWall_DevicePorts_AndSyncFromServer()
         {
             Assert.Equal(0, fx.Localhost.configDevice("VW-2BOX-8PORT"));
@@ -151,7 +151,7 @@ namespace VWSDK.Tests
             Assert.Null(SollavikVWAPI.getServerOverlayContentCfg("no-such-server"));
         }
 
-        [Fact] // job 4
+        [Fact]
         public void Shapes_CreateCloneRenameUpdateDelete_PanelInfo_InputSize_Image()
         {
             Assert.Equal(0, Art("Art"));
@@ -180,7 +180,7 @@ namespace VWSDK.Tests
             File.Delete(png);
         }
 
-        [Fact] // job 5
+        [Fact]
         public void Ports_MapUnmapUnmapAll()
         {
             Assert.Equal(0, Matrix("M", 1, 2));
@@ -202,7 +202,7 @@ namespace VWSDK.Tests
             Assert.All(Wall.getShapeByName("M").Panels, p => Assert.Equal(-1, p.logicalPortNum));
         }
 
-        [Fact] // job 6
+        [Fact]
         public void Shape_StartStop_RectangleAndPanelPreviews()
         {
             Assert.Equal(0, Matrix("V", 1, 2));
@@ -240,7 +240,7 @@ namespace VWSDK.Tests
             Assert.Equal(0, s.stopPreview());
         }
 
-        [Fact] // job 7
+        [Fact]
         public void SourcesAndDestWindows_CreateListFindDelete()
         {
             Assert.Equal(0, Wall.createSource("cam"));
@@ -254,7 +254,7 @@ namespace VWSDK.Tests
             Assert.Null(Wall.getDestWindowByName("win"));
         }
 
-        [Fact] // job 8
+        [Fact]
         public void Templates_DsrRoundTrip_VersionCheck_Catalogues()
         {
             string file = TempFile(".dsr");
@@ -284,10 +284,10 @@ namespace VWSDK.Tests
             Assert.Equal(2160, fx.App.getPanelTypeDatabase().getPanelTypeByName("55inch-3840x2160").pixelHeight);
         }
 
-        [Fact] // rules: argument check, taken names, input size limit, clones are not edited
+        [Fact] // argument check, taken names, input size limit, clones are not edited
         public void ShapeRules_ArgumentsNamesSizeAndClones()
         {
-            Assert.Equal(2, Wall.createShape("Bad", "test", 1, 1, 0, false, 0, 0, new List<PanelType>()));
+            Assert.Equal((int)SMIVW_ERROR_CODE.SMIVW_ERR_INVALID_ARG, Wall.createShape("Bad", "test", 1, 1, 0, false, 0, 0, new List<PanelType>()));
             Assert.Equal((int)SMIVW_ERROR_CODE.SMIVW_ERR_OS_VIEW_INPUT_SIZE_TOO_BIG, Matrix("Huge", 1, 9));
 
             Assert.Equal(0, Matrix("A", 1, 1));
@@ -299,7 +299,7 @@ namespace VWSDK.Tests
             Assert.Equal(new[] { "A", "A-1", "B" }, Wall.getShapeList().Select(x => x.Name).OrderBy(n => n));
         }
 
-        [Fact] // rules: taken regions are skipped, a full wall refuses, deleteAllShape deletes every shape
+        [Fact] // taken regions are skipped, a full wall refuses, deleteAllShape deletes every shape
         public void Regions_TakenSkipped_FullRefused_DeleteAllDeletesEvery()
         {
             for (int i = 0; i < 4; i++)
@@ -313,7 +313,7 @@ namespace VWSDK.Tests
             Assert.Equal(0, Wall.getShapeByName("Again").shapeID);
         }
 
-        [Fact] // rules: a template file must exist, and each section's version must match
+        [Fact] // a template file must exist, and each section's version must match
         public void Templates_MissingFileOrOtherVersion_Refused()
         {
             shapeDescriptor shape = null;

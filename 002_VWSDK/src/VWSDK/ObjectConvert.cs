@@ -16,20 +16,18 @@ namespace VWSDK
         /// </summary>
         internal static PANEL_INFO PanelInfoConvertFromInternalSDK2VWSDK(WinVWInsideSdkIF_pelvilia.PANEL_INFO PanelInfo)
         {
-            WinVWInsideSdkIF_pelvilia.PANEL_INFO internal_PanelInfoList = PanelInfo;
-
             return new PANEL_INFO()
             {
-                PanelBezelBottom = internal_PanelInfoList.PanelBezelBottom,
-                panelModel = internal_PanelInfoList.panelModel,
-                PanelWidth = internal_PanelInfoList.PanelWidth,
-                PanelHeight = internal_PanelInfoList.PanelHeight,
-                PanelSize = internal_PanelInfoList.PanelSize,
-                PhysicalWidth = internal_PanelInfoList.PhysicalWidth,
-                PhysicalHeight = internal_PanelInfoList.PhysicalHeight,
-                PanelBezelTop = internal_PanelInfoList.PanelBezelTop,
-                PanelBezelLeft = internal_PanelInfoList.PanelBezelLeft,
-                PanelBezelRight = internal_PanelInfoList.PanelBezelRight,
+                PanelBezelBottom = PanelInfo.PanelBezelBottom,
+                panelModel = PanelInfo.panelModel,
+                PanelWidth = PanelInfo.PanelWidth,
+                PanelHeight = PanelInfo.PanelHeight,
+                PanelSize = PanelInfo.PanelSize,
+                PhysicalWidth = PanelInfo.PhysicalWidth,
+                PhysicalHeight = PanelInfo.PhysicalHeight,
+                PanelBezelTop = PanelInfo.PanelBezelTop,
+                PanelBezelLeft = PanelInfo.PanelBezelLeft,
+                PanelBezelRight = PanelInfo.PanelBezelRight,
             };
 
         }
@@ -39,20 +37,18 @@ namespace VWSDK
         /// </summary>
         internal static WinVWInsideSdkIF_pelvilia.PANEL_INFO PanelInfoConvertFromVWSDK2InternalSDK(PANEL_INFO PanelInfo)
         {
-            PANEL_INFO PanelInfoList = PanelInfo;
-
             return new WinVWInsideSdkIF_pelvilia.PANEL_INFO()
             {
-                PanelBezelBottom = PanelInfoList.PanelBezelBottom,
-                panelModel = PanelInfoList.panelModel,
-                PanelWidth = PanelInfoList.PanelWidth,
-                PanelHeight = PanelInfoList.PanelHeight,
-                PanelSize = PanelInfoList.PanelSize,
-                PhysicalWidth = PanelInfoList.PhysicalWidth,
-                PhysicalHeight = PanelInfoList.PhysicalHeight,
-                PanelBezelTop = PanelInfoList.PanelBezelTop,
-                PanelBezelLeft = PanelInfoList.PanelBezelLeft,
-                PanelBezelRight = PanelInfoList.PanelBezelRight,
+                PanelBezelBottom = PanelInfo.PanelBezelBottom,
+                panelModel = PanelInfo.panelModel,
+                PanelWidth = PanelInfo.PanelWidth,
+                PanelHeight = PanelInfo.PanelHeight,
+                PanelSize = PanelInfo.PanelSize,
+                PhysicalWidth = PanelInfo.PhysicalWidth,
+                PhysicalHeight = PanelInfo.PhysicalHeight,
+                PanelBezelTop = PanelInfo.PanelBezelTop,
+                PanelBezelLeft = PanelInfo.PanelBezelLeft,
+                PanelBezelRight = PanelInfo.PanelBezelRight,
             };
 
         }
@@ -97,7 +93,7 @@ namespace VWSDK
         /// </summary>
         internal static List<PANEL_INFO> PanelInfoListConvertFromInternalSDK2VWSDK(List<WinVWInsideSdkIF_pelvilia.PANEL_INFO> PanelInfoList)
         {
-            List<PANEL_INFO> internal_PanelInfoList = new List<PANEL_INFO>();
+            List<PANEL_INFO> result = new List<PANEL_INFO>();
             // As in the other list converter, a null list throws here and an empty one yields an
             // empty result.
             int count = PanelInfoList.Count();
@@ -116,10 +112,10 @@ namespace VWSDK
                 infoconv.PanelBezelLeft = PanelInfoList[i].PanelBezelLeft;
                 infoconv.PanelBezelRight = PanelInfoList[i].PanelBezelRight;
 
-                internal_PanelInfoList.Add(infoconv);
+                result.Add(infoconv);
             }
 
-            return internal_PanelInfoList;
+            return result;
         }
         /// <summary>
         /// Copies all eight placement fields, including layer, rotation and the reference point. A
@@ -128,19 +124,16 @@ namespace VWSDK
         /// </summary>
         internal static PANEL_PHYSICAL_POSITION PanelPyPosConvertFromInternalSDK2VWSDK(WinVWInsideSdkIF_pelvilia.PANEL_PHYSICAL_POSITION PanelPyPos)
         {
-
-            WinVWInsideSdkIF_pelvilia.PANEL_PHYSICAL_POSITION internal_PanelPos = PanelPyPos;
-
             return new PANEL_PHYSICAL_POSITION()
             {
-                layer = internal_PanelPos.layer,
-                panelModel = internal_PanelPos.panelModel,
-                PointType = internal_PanelPos.PointType,
-                PointX = internal_PanelPos.PointX,
-                PointY = internal_PanelPos.PointY,
-                RefPointX = internal_PanelPos.RefPointX,
-                RefPointY = internal_PanelPos.RefPointY,
-                RotateDegree = internal_PanelPos.RotateDegree,
+                layer = PanelPyPos.layer,
+                panelModel = PanelPyPos.panelModel,
+                PointType = PanelPyPos.PointType,
+                PointX = PanelPyPos.PointX,
+                PointY = PanelPyPos.PointY,
+                RefPointX = PanelPyPos.RefPointX,
+                RefPointY = PanelPyPos.RefPointY,
+                RotateDegree = PanelPyPos.RotateDegree,
             };
 
         }
@@ -149,19 +142,16 @@ namespace VWSDK
         /// </summary>
         internal static WinVWInsideSdkIF_pelvilia.PANEL_PHYSICAL_POSITION PanelPyPosConvertFromVWSDK2InternalSDK(PANEL_PHYSICAL_POSITION PanelPyPos)
         {
-
-            PANEL_PHYSICAL_POSITION internal_PanelPos = PanelPyPos;
-
             return new WinVWInsideSdkIF_pelvilia.PANEL_PHYSICAL_POSITION()
             {
-                layer = internal_PanelPos.layer,
-                panelModel = internal_PanelPos.panelModel,
-                PointType = internal_PanelPos.PointType,
-                PointX = internal_PanelPos.PointX,
-                PointY = internal_PanelPos.PointY,
-                RefPointX = internal_PanelPos.RefPointX,
-                RefPointY = internal_PanelPos.RefPointY,
-                RotateDegree = internal_PanelPos.RotateDegree,
+                layer = PanelPyPos.layer,
+                panelModel = PanelPyPos.panelModel,
+                PointType = PanelPyPos.PointType,
+                PointX = PanelPyPos.PointX,
+                PointY = PanelPyPos.PointY,
+                RefPointX = PanelPyPos.RefPointX,
+                RefPointY = PanelPyPos.RefPointY,
+                RotateDegree = PanelPyPos.RotateDegree,
             };
 
         }
@@ -172,15 +162,13 @@ namespace VWSDK
         /// </summary>
         internal static REFERENCE_COORDINATE_INFO RefCoorInfoConvertFromInternalSDK2VWSDK(WinVWInsideSdkIF_pelvilia.REFERENCE_COORDINATE_INFO RefCoorInfo)
         {
-            WinVWInsideSdkIF_pelvilia.REFERENCE_COORDINATE_INFO internal_RefCoorInfo = RefCoorInfo;
-
             return new REFERENCE_COORDINATE_INFO()
             {
-                Index = internal_RefCoorInfo.Index,
-                PointX = internal_RefCoorInfo.PointX,
-                PointY = internal_RefCoorInfo.PointY,
-                State = internal_RefCoorInfo.State,
-                Description = internal_RefCoorInfo.Description,
+                Index = RefCoorInfo.Index,
+                PointX = RefCoorInfo.PointX,
+                PointY = RefCoorInfo.PointY,
+                State = RefCoorInfo.State,
+                Description = RefCoorInfo.Description,
             };
         }
 
@@ -190,15 +178,13 @@ namespace VWSDK
         /// </summary>
         internal static WinVWInsideSdkIF_pelvilia.REFERENCE_COORDINATE_INFO RefCoorInfoConvertFromVWSDK2InternalSDK(REFERENCE_COORDINATE_INFO RefCoorInfo)
         {
-            REFERENCE_COORDINATE_INFO internal_RefCoorInfo = RefCoorInfo;
-
             return new WinVWInsideSdkIF_pelvilia.REFERENCE_COORDINATE_INFO()
             {
-                Index = internal_RefCoorInfo.Index,
-                PointX = internal_RefCoorInfo.PointX,
-                PointY = internal_RefCoorInfo.PointY,
-                State = internal_RefCoorInfo.State,
-                Description = internal_RefCoorInfo.Description,
+                Index = RefCoorInfo.Index,
+                PointX = RefCoorInfo.PointX,
+                PointY = RefCoorInfo.PointY,
+                State = RefCoorInfo.State,
+                Description = RefCoorInfo.Description,
             };
         }
 

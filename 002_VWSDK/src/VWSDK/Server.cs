@@ -220,9 +220,7 @@ namespace VWSDK
         /// <see ref="SMIVW_STATE"/> 
         public int unRegister(string Password)
         {
-            int ret = unRegisterServer(ServerInfo.Name, DataConverter.StringToUTF8Bytes(ServerInfo.ComputerName), ServerInfo.MacAddress, Password);
-
-            return ret;
+            return unRegisterServer(ServerInfo.Name, DataConverter.StringToUTF8Bytes(ServerInfo.ComputerName), ServerInfo.MacAddress, Password);
         }
 
         /// <summary>
@@ -456,8 +454,8 @@ namespace VWSDK
                     int type_inx = panel.typeIndx;
                     int width = _videoWall.vw.panelTypes[type_inx].PanelWidth;
                     int height = _videoWall.vw.panelTypes[type_inx].PanelHeight;
-                    int panel_amount = width * height;
-                    pixelAmount += panel_amount;
+                    int panelPixels = width * height;
+                    pixelAmount += panelPixels;
                     panelAmount ++;
                 }
 

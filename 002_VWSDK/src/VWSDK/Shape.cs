@@ -362,14 +362,12 @@ namespace VWSDK
             // mix bits of several codes. Requires Panels to be set, and panels with port -1 are
             // skipped.
             vw.regionIndex = this.index;
-            int bCount = 0;
             int nRslt = 0;
             foreach (var item in Panels)
             {
                 if (!item.logicalPortNum.Equals(-1))
                 {
-                    bCount = item.logicalPortNum;
-                    nRslt = nRslt | this.unMapPort(bCount);
+                    nRslt = nRslt | this.unMapPort(item.logicalPortNum);
                 }
             }   
             return nRslt;
@@ -399,7 +397,7 @@ namespace VWSDK
         /// </summary>
         public int getCurrentShapeSourceInfo(string shapeName, ref int inputWidth, ref int inputHeight)
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < (int)VWALL_LIMIT.MAX_VWALL_NUMBER; i++)
             {
                 if (vw.vwRegionName[i] == shapeName)
                 {
@@ -420,7 +418,7 @@ namespace VWSDK
         }
         public int getCurrentShapeMapInfo(string shapeName, ref int offsetX, ref int offsetY)
         {
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < (int)VWALL_LIMIT.MAX_VWALL_NUMBER; i++)
             {
                 if (vw.vwRegionName[i] == shapeName)
                 {
@@ -488,7 +486,7 @@ namespace VWSDK
             {
                 Panels = new List<Panel>();
 
-                int panelCount = (int)this.colum * (int)this.row;
+                int panelCount = this.colum * this.row;
                 for (int i = 0; i < panelCount; i++)
                 {
                     int panelIndex = vw.ShapePanelTypeIndex[this.index];
@@ -509,9 +507,9 @@ namespace VWSDK
             { 
                 Panels = new List<Panel>();
                 int panelIndex = 0;
-                foreach (var ppp in vw.PanelInfoList[this.shapeID])
+                foreach (var pos in vw.PanelInfoList[this.shapeID])
                 {
-                    Panel p = new Panel(panelIndex, ppp.panelModel);
+                    Panel p = new Panel(panelIndex, pos.panelModel);
                     for (int j = 0; j < vw.mapList[index].Count; j++)
                     {
                         if (vw.mapList[index][j].panelIndex.Equals(panelIndex))
@@ -556,7 +554,7 @@ namespace VWSDK
             // Without a native handle no call is made and the fail code is returned.
             if (this.handle != 0L)
             {
-                return Shape.StartRegion((long)this.handle);
+                return Shape.StartRegion(this.handle);
             }
             else
             {
@@ -569,7 +567,7 @@ namespace VWSDK
         {
             if (this.handle != 0L)
             {
-                return Shape.StopRegion((long)this.handle);                
+                return Shape.StopRegion(this.handle);                
             }
             return (int)SOLLAVIK_VW_API_RESULT.API_FAIL_CODE;
         }
@@ -833,7 +831,7 @@ namespace VWSDK
         {
             if (this.TypeInfo.regionType == REGION_TYPE_ENUM.REGION_UET_PARENT)
             {
-                return (Int32)vw.getRegionChildRegionCount(this.index);
+                return vw.getRegionChildRegionCount(this.index);
             }
             else
             {

@@ -120,13 +120,13 @@ namespace VWSDK
                 (Row != 0 && Col == 0) ||
                 (Row == 0 && Col != 0) )
             {
-                ErrorCode = 2;
+                ErrorCode = (int)SMIVW_ERROR_CODE.SMIVW_ERR_INVALID_ARG;
                 return ErrorCode;
             }
 
 
 
-            byte[] utf8bytes = new byte[128 /*NAME_LENGTH*/];
+            byte[] utf8bytes = new byte[VW_CONST.VW_MAX_NAME_LENGTH];
             if (shapeName != null)
             {
                 utf8bytes = DataConverter.StringToUTF8Bytes(shapeName);
@@ -160,7 +160,7 @@ namespace VWSDK
                 retVal = WinVWInsideSdkIF_pelvilia.SollavikVWAPI.AllocVWRegionSpace(
                     serverName,
                     i,
-                    (byte[])utf8bytes,
+                    utf8bytes,
                     Description);
                 if (retVal == 0)
                 {
@@ -201,16 +201,16 @@ namespace VWSDK
             #region init region with shape type
             if (st == ShapeType.Shape_Art)
             {
-                float err_WDPI = 0, err_HDPI = 0;
-                if (getRegionDPI(PnlTypeList, ref err_WDPI, ref err_HDPI) == false)
+                float regionWDPI = 0, regionHDPI = 0;
+                if (getRegionDPI(PnlTypeList, ref regionWDPI, ref regionHDPI) == false)
                 {
                     ErrorCode = (int)SMIVW_ERROR_CODE.SMIVW_ERR_INVALID_ARG;
                     return ErrorCode;
                 }
 
 
-                vw.shapeWDPI[regionIndex] = err_WDPI;
-                vw.shapeHDPI[regionIndex] = err_HDPI;
+                vw.shapeWDPI[regionIndex] = regionWDPI;
+                vw.shapeHDPI[regionIndex] = regionHDPI;
                 vw.canvasWidth[regionIndex] = CanvasWidth;
                 vw.canvasHeight[regionIndex] = CanvasHeight;
 
@@ -218,10 +218,10 @@ namespace VWSDK
                 {
                     // The deployed shape size is the canvas scaled by the DPI. The input is fixed
                     // at 7680×4320, equal to MaxInputWidth×MaxInputHeight.
-                    shapeWidth = (int)(CanvasWidth * err_WDPI);
-                    shapeHeight = (int)(CanvasHeight * err_HDPI);
-                    InputWidth = 3840 * 2;
-                    InputHeight = 2160 * 2;
+                    shapeWidth = (int)(CanvasWidth * regionWDPI);
+                    shapeHeight = (int)(CanvasHeight * regionHDPI);
+                    InputWidth = MaxInputWidth;
+                    InputHeight = MaxInputHeight;
                 }
                 else
                 {
@@ -232,8 +232,8 @@ namespace VWSDK
 
                     int physWidth = (int)TmpRect.Width;
                     int physHeight = (int)TmpRect.Height;
-                    shapeWidth = (int)(physWidth * err_WDPI);
-                    shapeHeight = (int)(physHeight * err_HDPI);
+                    shapeWidth = (int)(physWidth * regionWDPI);
+                    shapeHeight = (int)(physHeight * regionHDPI);
 
                     // Negating the box origin moves the whole layout so its top-left corner sits
                     // at (0,0); a box starting at (-200,-50) gives an offset of (200,50). The
@@ -660,7 +660,7 @@ namespace VWSDK
                 retVal = WinVWInsideSdkIF_pelvilia.SollavikVWAPI.AllocVWRegionSpace(
                     serverName,
                     i,
-                    (byte[])utf8bytes,
+                    utf8bytes,
                     Description);
                 if (retVal == (int)SMIVW_ERROR_CODE.SMIVW_ERR_SUCCESS)
                 {
@@ -956,8 +956,8 @@ namespace VWSDK
                             string[] strArray = childName.Split('-');
                             if (strArray.Length == 2)
                             {
-                                int chinldNum = int.Parse(strArray[1]);
-                                string childShapeNameNew = newShapeName + "-" + chinldNum.ToString();
+                                int childNum = int.Parse(strArray[1]);
+                                string childShapeNameNew = newShapeName + "-" + childNum.ToString();
                                 retVal = SollavikVWAPI.UpdateVWShapeName(serverName,
                                     DataConverter.StringToUTF8Bytes(shapeChildInfo.Name),
                                     DataConverter.StringToUTF8Bytes(childShapeNameNew));
@@ -1224,7 +1224,7 @@ namespace VWSDK
             }
 
 
-            byte[] utf8bytes = new byte[128 /*NAME_LENGTH*/];
+            byte[] utf8bytes = new byte[VW_CONST.VW_MAX_NAME_LENGTH];
             if (shapeInfo.Name != null)
             {
                 utf8bytes = DataConverter.StringToUTF8Bytes(shapeInfo.Name);
@@ -1234,7 +1234,7 @@ namespace VWSDK
             retVal = WinVWInsideSdkIF_pelvilia.SollavikVWAPI.AllocVWRegionSpace(
                 serverName,
                 shapeInfo.shapeID,
-                (byte[])utf8bytes,
+                utf8bytes,
                 shapeInfo.Description);
             if (retVal != 0)
             {
@@ -1343,7 +1343,7 @@ namespace VWSDK
                 // configuration, shape, handle, mapping, sync.
                 Shape childShape = this.getShapeByID(childID);
 
-                byte[] utf8bytesC = new byte[128 /*NAME_LENGTH*/];
+                byte[] utf8bytesC = new byte[VW_CONST.VW_MAX_NAME_LENGTH];
                 if (childShape != null && childShape.Name != null)
                 {
                     utf8bytesC = DataConverter.StringToUTF8Bytes(childShape.Name);
@@ -1356,7 +1356,7 @@ namespace VWSDK
                     retVal = WinVWInsideSdkIF_pelvilia.SollavikVWAPI.AllocVWRegionSpace(
                         serverName,
                         childShape.shapeID,
-                        (byte[])utf8bytesC,
+                        utf8bytesC,
                         childShape.Description);
                     if (retVal != 0)
                     {
@@ -1510,7 +1510,7 @@ namespace VWSDK
             {
                 if (port.mapFlag == 1 )
                 {
-                    if(port.usableFlag >= 4)
+                    if(port.usableFlag >= VW_CONST.VW_PANELREGION_REGION_BASE)
                     {
                         portList.Add(port);
                     }
@@ -2138,8 +2138,8 @@ namespace VWSDK
                 var pnlType = PanelTypeList.Find(e => e.name == panel.panelModel);
                 if (pnlType != null)
                 {
-                    int airTOphys_width = pnlType.physicalWidth;
-                    int airTOphys_height = pnlType.physicalHeight;
+                    int physicalWidth = pnlType.physicalWidth;
+                    int physicalHeight = pnlType.physicalHeight;
                     int panelRotateDegree = panel.RotateDegree;
 
                     PointF panelCenter = new PointF(
@@ -2149,9 +2149,9 @@ namespace VWSDK
                     // The halves use integer division. An odd size such as 1001 puts the left edge
                     // 500 from the centre and the right edge 501 from it.
                     RectangleF panelRect = new RectangleF(
-                        panelCenter.X - (airTOphys_width / 2),
-                        panelCenter.Y - (airTOphys_height / 2),
-                        (float)airTOphys_width, (float)airTOphys_height);
+                        panelCenter.X - (physicalWidth / 2),
+                        panelCenter.Y - (physicalHeight / 2),
+                        (float)physicalWidth, (float)physicalHeight);
 
                     // Example: a 1000×600 panel centred at (500,300) and rotated 90 degrees spans
                     // x 200..800 and y -200..800, so it adds a 600×1000 box.

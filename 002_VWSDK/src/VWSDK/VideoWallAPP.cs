@@ -244,11 +244,9 @@ namespace VWSDK
                 {
                     for (int i = 0; i < refCoordCfgParser.typeList.Count(); i++)
                     {
-                        REFERENCE_COORDINATE_INFO VWSDKRCInfo = new REFERENCE_COORDINATE_INFO();
-                        VWSDKRCInfo = ObjectConvert.RefCoorInfoConvertFromInternalSDK2VWSDK(refCoordCfgParser.typeList[i]);
                         // Reference coordinates are appended to the caller's list, whereas
                         // PanelInfo below is replaced outright.
-                        ReferenceCoordinateInfo.Add(VWSDKRCInfo);
+                        ReferenceCoordinateInfo.Add(ObjectConvert.RefCoorInfoConvertFromInternalSDK2VWSDK(refCoordCfgParser.typeList[i]));
                     }
                     rtnValue = VWSDKError.VW_RETURN.SMIVW_SUCCESS;
                 }
