@@ -248,10 +248,9 @@ namespace WinVWInsideSdkIF_pelvilia
                 return -1;
             }
             // A size of 0 makes PanelPreviewInfo allocate its default 320x240x4 = 307200 bytes.
-            PanelPreviewInfo temp_panel_prev = new PanelPreviewInfo(regionIndex, 0);
             // Dictionary.Add throws ArgumentException if the panel is already in the list, so
             // adding it twice is not reported as -1.
-            panelPreviewMapList.Add(panelIndex, temp_panel_prev);
+            panelPreviewMapList.Add(panelIndex, new PanelPreviewInfo(regionIndex, 0));
             return 0;
         }
 

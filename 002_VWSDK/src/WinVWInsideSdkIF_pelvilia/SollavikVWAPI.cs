@@ -418,8 +418,7 @@ namespace WinVWInsideSdkIF_pelvilia
       enableSync(svrName, true);
       //when finish setting device config,enable setting config to server;
 
-      Int32 err = ConfigVWDevice(svrName, InitdisplayType, font);
-      return err;
+      return ConfigVWDevice(svrName, InitdisplayType, font);
     }
 
     /// <summary>
@@ -441,7 +440,7 @@ namespace WinVWInsideSdkIF_pelvilia
 
       enableSync2(pcName, macAddr, false);//disable sync
       //check if error occurs
-      Int32 error = AddVWConfigItemsDB(1, null, ref config_info, 9, 0, ref view, ref vport, ref panel_type, panel_ptr);
+      Int32 error = AddVWConfigItemsDB(VW_INFO.ITEM_TARGET_TYPE_SVR, null, ref config_info, VW_INFO.ITEM_VW_CFG_FILE_OPEN, 0, ref view, ref vport, ref panel_type, panel_ptr);
       if (0 != error)
       {
         Marshal.FreeHGlobal(panel_ptr);
@@ -450,7 +449,7 @@ namespace WinVWInsideSdkIF_pelvilia
       }
 
       //set config flow, refer to write cfg
-      error = writeConfigData(1, null, vWall);
+      error = writeConfigData(VW_INFO.ITEM_TARGET_TYPE_SVR, null, vWall);
       if (error != 0)
       {
         Marshal.FreeHGlobal(panel_ptr);
@@ -461,7 +460,7 @@ namespace WinVWInsideSdkIF_pelvilia
       //step 3. Save screenwall config
       config_info.cfgName = macAddr;
       config_info.devName = pcName;
-      error = AddVWConfigItemsDB(1, DataConverter.StringToUTF8Bytes(vwName), ref config_info, 10, 0, ref view, ref vport, ref panel_type, panel_ptr);
+      error = AddVWConfigItemsDB(VW_INFO.ITEM_TARGET_TYPE_SVR, DataConverter.StringToUTF8Bytes(vwName), ref config_info, VW_INFO.ITEM_VW_CFG_FILE_CLOSE, 0, ref view, ref vport, ref panel_type, panel_ptr);
 
       Marshal.FreeHGlobal(panel_ptr);
       enableSync2(pcName, macAddr, true);
@@ -486,7 +485,7 @@ namespace WinVWInsideSdkIF_pelvilia
       config_info.cfgName = macAddr;
 
       // Step 1. Get background info
-      Int32 error = GetVWConfigItemsDB(1, computerName, ref config_info, 9,0, ref view, ref vport, ref panel_type, panel_ptr);
+      Int32 error = GetVWConfigItemsDB(VW_INFO.ITEM_TARGET_TYPE_SVR, computerName, ref config_info, VW_INFO.ITEM_VW_CFG_FILE_OPEN,0, ref view, ref vport, ref panel_type, panel_ptr);
       if (error != 0)
       {
         Marshal.FreeHGlobal(panel_ptr);
@@ -494,7 +493,7 @@ namespace WinVWInsideSdkIF_pelvilia
       }
 
       // Step 2. Get videowall config flow
-      error = readConfigData(1, null, wall);
+      error = readConfigData(VW_INFO.ITEM_TARGET_TYPE_SVR, null, wall);
       if (error != 0)
       {
         Marshal.FreeHGlobal(panel_ptr);
@@ -502,7 +501,7 @@ namespace WinVWInsideSdkIF_pelvilia
       }
 
       // Step 3. Finish reading videowall config
-      error = GetVWConfigItemsDB(1, null, ref config_info, 10, 0, ref view, ref vport, ref panel_type, panel_ptr);
+      error = GetVWConfigItemsDB(VW_INFO.ITEM_TARGET_TYPE_SVR, null, ref config_info, VW_INFO.ITEM_VW_CFG_FILE_CLOSE, 0, ref view, ref vport, ref panel_type, panel_ptr);
       if (error != 0)
       {
         Marshal.FreeHGlobal(panel_ptr);
@@ -520,7 +519,7 @@ namespace WinVWInsideSdkIF_pelvilia
     {
       //disable setting config to server before config panel type info
       enableSync(svrName, false);
-      PANEL_TYPE panelInfo = new PANEL_TYPE { model = new byte[128] };
+      PANEL_TYPE panelInfo = new PANEL_TYPE { model = new byte[VW_CONST.VW_MAX_NAME_LENGTH] };
       Int32 error = AddPanelTypeItemsToSvr(svrName, 4, wall.panelTypes.Count, ref panelInfo);
       if (error != 0) {
         //when finish settning config  to server,enable setting config to server
@@ -532,8 +531,8 @@ namespace WinVWInsideSdkIF_pelvilia
         panelInfo.width = wall.panelTypes[i].PanelWidth;
         panelInfo.height = wall.panelTypes[i].PanelHeight;
         // DPI is the pixel diagonal over the panel size. For example, 3840x2160 at 65 is about 67.
-        panelInfo.DPI = (int)(Math.Sqrt(Math.Pow((double)wall.panelTypes[i].PanelHeight, 2) +
-            Math.Pow((double)wall.panelTypes[i].PanelWidth, 2)) / wall.panelTypes[i].PanelSize);
+        panelInfo.DPI = (int)(Math.Sqrt(Math.Pow(wall.panelTypes[i].PanelHeight, 2) +
+            Math.Pow(wall.panelTypes[i].PanelWidth, 2)) / wall.panelTypes[i].PanelSize);
         panelInfo.edge.left = wall.panelTypes[i].PanelBezelLeft;
         panelInfo.edge.right = wall.panelTypes[i].PanelBezelRight;
         panelInfo.edge.top = wall.panelTypes[i].PanelBezelTop;
@@ -658,7 +657,7 @@ namespace WinVWInsideSdkIF_pelvilia
       List<SMIVW_INPUT_INFO> inputList = new List<SMIVW_INPUT_INFO>();
       List<SMIVW_OVERLAY_INFO> overlayList = new List<SMIVW_OVERLAY_INFO>();
 
-      for (int i = 0; i < 4; i++)
+      for (int i = 0; i < (int)enumConstant.MAX_SERVICE_COUNT; i++)
       {
         if (info.vwSvrInfo[i].vwServerName == svrName)
         {
@@ -687,7 +686,7 @@ namespace WinVWInsideSdkIF_pelvilia
               int len = 0;
               // The name ends at the first NUL or at 128 bytes. Only that prefix is decoded, so
               // the string does not carry trailing zeros.
-              for (len = 0; len < 128; len++)
+              for (len = 0; len < VW_CONST.VW_MAX_NAME_LENGTH; len++)
               {
                 if (info.vwInfo[j].vwName[len] == 0)
                   break;
@@ -983,7 +982,7 @@ namespace WinVWInsideSdkIF_pelvilia
     }
     public static Int32 addPanelInfoDB(string panelModel, PANEL_INFO panel)
     {
-      PANEL_TYPE pnl = new PANEL_TYPE { model = new byte[128] };
+      PANEL_TYPE pnl = new PANEL_TYPE { model = new byte[VW_CONST.VW_MAX_NAME_LENGTH] };
       byte[] model = Encoding.UTF8.GetBytes(panelModel);
       Array.Copy(model, pnl.model, model.Length);
       pnl.height = panel.PanelHeight;
@@ -1025,7 +1024,7 @@ namespace WinVWInsideSdkIF_pelvilia
       VW_VPORT vw_vport = new VW_VPORT();
       Int32 index = 0;
 
-      if (SollavikVWAPI.GetDeviceItemsDB(devName, 1, index, ref vw_device, ref vw_vbox, ref vw_vport) != 0)
+      if (SollavikVWAPI.GetDeviceItemsDB(devName, VW_INFO.ITEM_DEVICE_INFO, index, ref vw_device, ref vw_vbox, ref vw_vport) != 0)
       {
         return null;
       }
@@ -1038,7 +1037,7 @@ namespace WinVWInsideSdkIF_pelvilia
         // likewise below.
         vw_device.vBoxIndex = i;
         index = i;
-        if (SollavikVWAPI.GetDeviceItemsDB(devName, 2, index, ref vw_device, ref vw_vbox, ref vw_vport) != 0)
+        if (SollavikVWAPI.GetDeviceItemsDB(devName, VW_INFO.ITEM_DEVICE_BOX_INFO, index, ref vw_device, ref vw_vbox, ref vw_vport) != 0)
         {
           return null;
         }
@@ -1048,7 +1047,7 @@ namespace WinVWInsideSdkIF_pelvilia
         {
           vw_vbox.vPortIndex = j;
           index = j;
-          if (SollavikVWAPI.GetDeviceItemsDB(devName, 3, index, ref vw_device, ref vw_vbox, ref vw_vport) != 0)
+          if (SollavikVWAPI.GetDeviceItemsDB(devName, VW_INFO.ITEM_DEVICE_PORT_INFO, index, ref vw_device, ref vw_vbox, ref vw_vport) != 0)
           {
             return null;
           }
@@ -1102,7 +1101,7 @@ namespace WinVWInsideSdkIF_pelvilia
       VW_VBOX vw_box = new VW_VBOX();
       VW_VPORT vw_port = new VW_VPORT();
       Int32 index = 0;
-      Int32 error = SollavikVWAPI.AddDeviceItemsDB(1, index, ref vw_device, ref vw_box, ref vw_port);
+      Int32 error = SollavikVWAPI.AddDeviceItemsDB(VW_INFO.ITEM_DEVICE_INFO, index, ref vw_device, ref vw_box, ref vw_port);
       if (error != 0)
       {
         return error;
@@ -1112,7 +1111,7 @@ namespace WinVWInsideSdkIF_pelvilia
       {
         vw_device.vBoxIndex = i;
         vw_box.numVPort = boxList[i].portList.Count;
-        error = SollavikVWAPI.AddDeviceItemsDB(2, index, ref vw_device, ref vw_box, ref vw_port);
+        error = SollavikVWAPI.AddDeviceItemsDB(VW_INFO.ITEM_DEVICE_BOX_INFO, index, ref vw_device, ref vw_box, ref vw_port);
         if (error != 0)
         {
           return error;
@@ -1147,7 +1146,7 @@ namespace WinVWInsideSdkIF_pelvilia
           // The EDID stored in the database is always 256 zero bytes.
           vw_port.EDID = new byte[256];
           //------------------------
-          error = SollavikVWAPI.AddDeviceItemsDB(3, index, ref vw_device, ref vw_box, ref vw_port);
+          error = SollavikVWAPI.AddDeviceItemsDB(VW_INFO.ITEM_DEVICE_PORT_INFO, index, ref vw_device, ref vw_box, ref vw_port);
           if (error != 0)
           {
             return error;
@@ -1171,7 +1170,7 @@ namespace WinVWInsideSdkIF_pelvilia
       VW_CONFIG_INFO config_info = new VW_CONFIG_INFO();
       VW_VIEW view = new VW_VIEW();
       VW_VPORT vport = new VW_VPORT { EDID = new byte[256] };
-      PANEL_TYPE panel_type = new PANEL_TYPE { model = new byte[128] };
+      PANEL_TYPE panel_type = new PANEL_TYPE { model = new byte[VW_CONST.VW_MAX_NAME_LENGTH] };
       IntPtr panel_ptr;
       panel_ptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(VW_PANEL)));
 
@@ -1194,14 +1193,14 @@ namespace WinVWInsideSdkIF_pelvilia
 
       // A null fileName sends 128 zero bytes. A given name is sent as its UTF-8 bytes, zero-padded
       // to 128.
-      byte[] flieNameArray = new byte[128];
-      Array.Clear(flieNameArray, 0, 128);
+      byte[] fileNameArray = new byte[VW_CONST.VW_MAX_NAME_LENGTH];
+      Array.Clear(fileNameArray, 0, VW_CONST.VW_MAX_NAME_LENGTH);
       if (null != fileName)
       {
-        flieNameArray = DataConverter.StringToUTF8Bytes(fileName);
+        fileNameArray = DataConverter.StringToUTF8Bytes(fileName);
       }
 
-      Int32 error = AddVWConfigItemsDB(to, flieNameArray, ref config_info, 4, 0, ref view, ref vport, ref panel_type, panel_ptr);
+      Int32 error = AddVWConfigItemsDB(to, fileNameArray, ref config_info, VW_INFO.ITEM_VW_CFG_INFO, 0, ref view, ref vport, ref panel_type, panel_ptr);
       if (error != 0)
       {
         Marshal.FreeHGlobal(panel_ptr);
@@ -1219,7 +1218,7 @@ namespace WinVWInsideSdkIF_pelvilia
         view.rotate = vWall.viewInfo[i].Rotate;
         view.forceP2P = (vWall.viewInfo[i].P2P) ? 1 : 0;
 
-        error = AddVWConfigItemsDB(to, flieNameArray, ref config_info, 7, i, ref view, ref vport, ref panel_type, panel_ptr);
+        error = AddVWConfigItemsDB(to, fileNameArray, ref config_info, VW_INFO.ITEM_VW_CFG_VIEW_INFO, i, ref view, ref vport, ref panel_type, panel_ptr);
         if (error != 0)
         {
           Marshal.FreeHGlobal(panel_ptr);
@@ -1258,7 +1257,7 @@ namespace WinVWInsideSdkIF_pelvilia
           vport.splitCol = v_port.splitCols;
           vport.state = v_port.state;
           Array.Copy(v_port.EDID, vport.EDID, 256);
-          error = AddVWConfigItemsDB(to, flieNameArray, ref config_info, 5, vportListIndex, ref view, ref vport, ref panel_type, panel_ptr);
+          error = AddVWConfigItemsDB(to, fileNameArray, ref config_info, VW_INFO.ITEM_VW_CFG_PORT_INFO, vportListIndex, ref view, ref vport, ref panel_type, panel_ptr);
           if (error != 0)
           {
             Marshal.FreeHGlobal(panel_ptr);
@@ -1284,8 +1283,8 @@ namespace WinVWInsideSdkIF_pelvilia
         // The stored DPI is the pixel diagonal divided by the panel size. For example, 1920x1080
         // at 55 gives sqrt(1920²+1080²)/55 = 2202.9/55, which is about 40. A PanelSize of 0
         // produces infinity before the int cast.
-        panel_type.DPI = (int)(Math.Sqrt(Math.Pow((double)vWall.panelTypes[i].PanelHeight, 2) +
-            Math.Pow((double)vWall.panelTypes[i].PanelWidth, 2)) / vWall.panelTypes[i].PanelSize);
+        panel_type.DPI = (int)(Math.Sqrt(Math.Pow(vWall.panelTypes[i].PanelHeight, 2) +
+            Math.Pow(vWall.panelTypes[i].PanelWidth, 2)) / vWall.panelTypes[i].PanelSize);
         panel_type.edge.left = vWall.panelTypes[i].PanelBezelLeft;
         panel_type.edge.right = vWall.panelTypes[i].PanelBezelRight;
         panel_type.edge.top = vWall.panelTypes[i].PanelBezelTop;
@@ -1293,9 +1292,9 @@ namespace WinVWInsideSdkIF_pelvilia
         byte[] model = Encoding.UTF8.GetBytes(vWall.panelTypes[i].panelModel);
         // The model buffer is reused across loop passes, so it is cleared first. Otherwise a
         // shorter model name would keep the tail of the previous one.
-        Array.Clear(panel_type.model, 0, 128);
+        Array.Clear(panel_type.model, 0, VW_CONST.VW_MAX_NAME_LENGTH);
         Array.Copy(model, panel_type.model, model.Length);
-        error = AddVWConfigItemsDB(to, flieNameArray, ref config_info, 6, i, ref view, ref vport, ref panel_type, panel_ptr);
+        error = AddVWConfigItemsDB(to, fileNameArray, ref config_info, VW_INFO.ITEM_VW_CFG_PANEL_INFO, i, ref view, ref vport, ref panel_type, panel_ptr);
         if (error != 0)
         {
           Marshal.FreeHGlobal(panel_ptr);
@@ -1308,7 +1307,7 @@ namespace WinVWInsideSdkIF_pelvilia
         // Each panel is marshalled into the single unmanaged block that is reused for every item.
         // Passing true frees the previous contents before overwriting.
         Marshal.StructureToPtr(vWall.shape[i], panel_ptr, true);
-        error = AddVWConfigItemsDB(to, flieNameArray, ref config_info, 8, i, ref view, ref vport, ref panel_type, panel_ptr);
+        error = AddVWConfigItemsDB(to, fileNameArray, ref config_info, VW_INFO.ITEM_VW_CFG_SHAPE_INFO, i, ref view, ref vport, ref panel_type, panel_ptr);
         if (error != 0)
         {
           Marshal.FreeHGlobal(panel_ptr);
@@ -1330,7 +1329,7 @@ namespace WinVWInsideSdkIF_pelvilia
       panel_ptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(VW_PANEL)));
 
       config_info.cfgName = vWall.cfgName;
-      Int32 error = GetVWConfigItemsDB(from, fileName, ref config_info, 4, 0, ref view, ref vport, ref panel_type, panel_ptr);
+      Int32 error = GetVWConfigItemsDB(from, fileName, ref config_info, VW_INFO.ITEM_VW_CFG_INFO, 0, ref view, ref vport, ref panel_type, panel_ptr);
       if (error != 0)
       {
         Marshal.FreeHGlobal(panel_ptr);
@@ -1346,7 +1345,7 @@ namespace WinVWInsideSdkIF_pelvilia
       {
         for (int i = 0; i < config_info.numView; i++)
         {
-          error = GetVWConfigItemsDB(from, fileName, ref config_info, 7, i, ref view, ref vport, ref panel_type, panel_ptr);
+          error = GetVWConfigItemsDB(from, fileName, ref config_info, VW_INFO.ITEM_VW_CFG_VIEW_INFO, i, ref view, ref vport, ref panel_type, panel_ptr);
           if (error != 0)
           {
             Marshal.FreeHGlobal(panel_ptr);
@@ -1366,7 +1365,7 @@ namespace WinVWInsideSdkIF_pelvilia
 
       for (int i = 0; i < config_info.numVPort; i++)
       {
-        error = GetVWConfigItemsDB(from, fileName, ref config_info, 5, i, ref view, ref vport, ref panel_type, panel_ptr);
+        error = GetVWConfigItemsDB(from, fileName, ref config_info, VW_INFO.ITEM_VW_CFG_PORT_INFO, i, ref view, ref vport, ref panel_type, panel_ptr);
         if (error != 0)
         {
           Marshal.FreeHGlobal(panel_ptr);
@@ -1429,7 +1428,7 @@ namespace WinVWInsideSdkIF_pelvilia
 
       for (int i = 0; i < config_info.numPanelType; i++)
       {
-        error = GetVWConfigItemsDB(from, fileName, ref config_info, 6, i, ref view, ref vport, ref panel_type, panel_ptr);
+        error = GetVWConfigItemsDB(from, fileName, ref config_info, VW_INFO.ITEM_VW_CFG_PANEL_INFO, i, ref view, ref vport, ref panel_type, panel_ptr);
         if (error != 0)
         {
           Marshal.FreeHGlobal(panel_ptr);
@@ -1443,7 +1442,7 @@ namespace WinVWInsideSdkIF_pelvilia
         mode.PanelHeight = panel_type.height;
         // writeConfigData stores the pixel diagonal over the panel size as DPI, so the size is
         // the diagonal over DPI: 1920x1080 stored with DPI 40 gives 2202.9 / 40, about 55.
-        mode.PanelSize = Math.Sqrt(Math.Pow((double)panel_type.height, 2) + Math.Pow((double)panel_type.width, 2)) / panel_type.DPI;
+        mode.PanelSize = Math.Sqrt(Math.Pow(panel_type.height, 2) + Math.Pow(panel_type.width, 2)) / panel_type.DPI;
         mode.PanelBezelLeft = panel_type.edge.left;
         mode.PanelBezelRight = panel_type.edge.right;
         mode.PanelBezelTop = panel_type.edge.top;
@@ -1463,7 +1462,7 @@ namespace WinVWInsideSdkIF_pelvilia
       // current shape.
       for (int i = 0, j = 0; i < config_info.numPanel; i++)
       {
-        error = GetVWConfigItemsDB(from, fileName, ref config_info, 8, i, ref view, ref vport, ref panel_type, panel_ptr);
+        error = GetVWConfigItemsDB(from, fileName, ref config_info, VW_INFO.ITEM_VW_CFG_SHAPE_INFO, i, ref view, ref vport, ref panel_type, panel_ptr);
         if (error != 0)
         {
           Marshal.FreeHGlobal(panel_ptr);
@@ -1593,7 +1592,7 @@ namespace WinVWInsideSdkIF_pelvilia
       }
       // writeConfigData saves under the wall's cfgName.
       vWall.cfgName = cfgName;
-      return writeConfigData(3, null, vWall);
+      return writeConfigData(VW_INFO.ITEM_TARGET_TYPE_DB, null, vWall);
     }
     /// <summary>
     /// Same bracketing as setVWServerCfg with target 2: item 9 opens the file, the layout is
@@ -1611,7 +1610,7 @@ namespace WinVWInsideSdkIF_pelvilia
 
       byte[] fileNameArray = DataConverter.StringToUTF8Bytes(fileName);
       //check if error occurs
-      Int32 error = AddVWConfigItemsDB(2, fileNameArray, ref config_info, 9, 0, ref view, ref vport, ref panel_type, panel_ptr);
+      Int32 error = AddVWConfigItemsDB(VW_INFO.ITEM_TARGET_TYPE_FILE, fileNameArray, ref config_info, VW_INFO.ITEM_VW_CFG_FILE_OPEN, 0, ref view, ref vport, ref panel_type, panel_ptr);
       if (error != 0)
       {
         Marshal.FreeHGlobal(panel_ptr);
@@ -1619,7 +1618,7 @@ namespace WinVWInsideSdkIF_pelvilia
       }
 
       //store database
-      error = writeConfigData(2, fileName, vWall);
+      error = writeConfigData(VW_INFO.ITEM_TARGET_TYPE_FILE, fileName, vWall);
       if (error != 0)
       {
         Marshal.FreeHGlobal(panel_ptr);
@@ -1627,7 +1626,7 @@ namespace WinVWInsideSdkIF_pelvilia
       }
 
       //store into file
-      error = AddVWConfigItemsDB(2, fileNameArray, ref config_info, 10, 0, ref view, ref vport, ref panel_type, panel_ptr);
+      error = AddVWConfigItemsDB(VW_INFO.ITEM_TARGET_TYPE_FILE, fileNameArray, ref config_info, VW_INFO.ITEM_VW_CFG_FILE_CLOSE, 0, ref view, ref vport, ref panel_type, panel_ptr);
       Marshal.FreeHGlobal(panel_ptr);
       return error;
     }
@@ -1642,7 +1641,7 @@ namespace WinVWInsideSdkIF_pelvilia
       }
       VWall vw = new VWall();
       vw.cfgName = cfgName;
-      if (0 != readConfigData(3, null, vw))
+      if (0 != readConfigData(VW_INFO.ITEM_TARGET_TYPE_DB, null, vw))
       {
         return null;
       }
@@ -1664,18 +1663,18 @@ namespace WinVWInsideSdkIF_pelvilia
       panel_ptr = Marshal.AllocHGlobal(Marshal.SizeOf(typeof(VW_PANEL)));
 
       //check if error occurs
-      Int32 error = GetVWConfigItemsDB(2, fileName, ref config_info, 9, 0, ref view, ref vport, ref panel_type, panel_ptr);
+      Int32 error = GetVWConfigItemsDB(VW_INFO.ITEM_TARGET_TYPE_FILE, fileName, ref config_info, VW_INFO.ITEM_VW_CFG_FILE_OPEN, 0, ref view, ref vport, ref panel_type, panel_ptr);
       if (error != 0)
       {
         return null;
       }
 
-      if (readConfigData(2, fileName, vw) != 0)
+      if (readConfigData(VW_INFO.ITEM_TARGET_TYPE_FILE, fileName, vw) != 0)
       {
         return null;
       }
 
-      error = GetVWConfigItemsDB(2, fileName, ref config_info, 10, 0, ref view, ref vport, ref panel_type, panel_ptr);
+      error = GetVWConfigItemsDB(VW_INFO.ITEM_TARGET_TYPE_FILE, fileName, ref config_info, VW_INFO.ITEM_VW_CFG_FILE_CLOSE, 0, ref view, ref vport, ref panel_type, panel_ptr);
       if (error != 0)
       {
         return null;
@@ -1699,8 +1698,7 @@ namespace WinVWInsideSdkIF_pelvilia
       // server reports.
       foreach (var vw in svrInfo.vwInfo)
       {
-        Int32 rindex = vw.regionIndex;
-        vWall.vwRegionName[rindex] = vw.vwName;
+        vWall.vwRegionName[vw.regionIndex] = vw.vwName;
       }
       return 0;
     }
@@ -1906,7 +1904,7 @@ namespace WinVWInsideSdkIF_pelvilia
         mode.PanelHeight = pPanelTypesCfg.panelTypeList[i].height;
         mode.PhysicalWidth = pPanelTypesCfg.panelTypeList[i].physicalWidth;
         mode.PhysicalHeight = pPanelTypesCfg.panelTypeList[i].physicalHeight;
-        mode.PanelSize = Math.Sqrt(Math.Pow((double)mode.PanelHeight, 2) + Math.Pow((double)mode.PanelWidth, 2)) / pPanelTypesCfg.panelTypeList[i].DPI;
+        mode.PanelSize = Math.Sqrt(Math.Pow(mode.PanelHeight, 2) + Math.Pow(mode.PanelWidth, 2)) / pPanelTypesCfg.panelTypeList[i].DPI;
         mode.PanelBezelLeft = pPanelTypesCfg.panelTypeList[i].edge.left;
         mode.PanelBezelRight = pPanelTypesCfg.panelTypeList[i].edge.right;
         mode.PanelBezelTop = pPanelTypesCfg.panelTypeList[i].edge.top;

@@ -114,7 +114,7 @@ namespace WinVWInsideSdkIF_pelvilia
         DeviceCfgParser cfgParser = new DeviceCfgParser();
         /* Device shape configuration file parser for special region type
          * like "Art". */
-        ShapeCfgParser shapeParser = new ShapeCfgParser("VWShapeCfg.dsn");
+        ShapeCfgParser shapeParser = new ShapeCfgParser(VW_CONST_STRING.VW_SHAPE_CONFIGURE_FILE_NAME);
 
         /* Data structure to record prototype of regions. */
         public RegionProtoTypeInfo[] RegionTypeInfo = new RegionProtoTypeInfo[SDK_Consts.MAX_NUM_OF_REGIONS];
@@ -485,8 +485,8 @@ namespace WinVWInsideSdkIF_pelvilia
             RegionRect.X = minXCoordinate;
             RegionRect.Y = minYCoordinate;
             // Width and height are truncated to whole units; X and Y keep their fractions.
-            RegionRect.Width = (float)(Int32)(maxXCoordinate - minXCoordinate);
-            RegionRect.Height = (float)(Int32)(maxYCoordinate - minYCoordinate);
+            RegionRect.Width = (Int32)(maxXCoordinate - minXCoordinate);
+            RegionRect.Height = (Int32)(maxYCoordinate - minYCoordinate);
         }
         /*************************************************
         Function: CalculateRotatePoint
@@ -1026,13 +1026,13 @@ namespace WinVWInsideSdkIF_pelvilia
                 }
             }
 
-            double halfWidth = (double)(viewInfo[regionIndex].ViewWidth / 2);
-            double halfHeight = (double)(viewInfo[regionIndex].ViewHeight / 2);
+            double halfWidth = viewInfo[regionIndex].ViewWidth / 2;
+            double halfHeight = viewInfo[regionIndex].ViewHeight / 2;
             double halfDiagonal = Math.Sqrt(halfWidth * halfWidth + halfHeight * halfHeight);
             // The four view corners are rotated about the view centre by Rotate degrees. Their
             // axis-aligned bounding box becomes the desktop size.
-            double cosTheta = Math.Cos((double)viewInfo[regionIndex].Rotate * 2 * Math.PI / 360);
-            double sinTheta = Math.Sin((double)viewInfo[regionIndex].Rotate * 2 * Math.PI / 360);
+            double cosTheta = Math.Cos(viewInfo[regionIndex].Rotate * 2 * Math.PI / 360);
+            double sinTheta = Math.Sin(viewInfo[regionIndex].Rotate * 2 * Math.PI / 360);
             double x1 = -halfWidth * cosTheta - halfHeight * sinTheta;
             double y1 = -halfWidth * sinTheta + halfHeight * cosTheta;
 
@@ -1300,8 +1300,8 @@ namespace WinVWInsideSdkIF_pelvilia
                     {
                         // Four fresh input-mapping slots replace any earlier ones for every
                         // matched panel.
-                        panel.InputMapCfg = new INPUT_MAPPING[4];
-                        for (int x = 0; x < 4; x++)
+                        panel.InputMapCfg = new INPUT_MAPPING[VW_CONST.VW_PANEL_MAX_INPUT];
+                        for (int x = 0; x < VW_CONST.VW_PANEL_MAX_INPUT; x++)
                         {
                             panel.InputMapCfg[x] = new INPUT_MAPPING();
                         }
@@ -1460,7 +1460,7 @@ namespace WinVWInsideSdkIF_pelvilia
                 return false;
             }
             // Region type 0 marks a parent region.
-            if (RegionTypeInfo[region].regionType == 0)
+            if (RegionTypeInfo[region].regionType == (int)RegionType.parentRegion)
             {
                 return true;
             }
@@ -1480,7 +1480,7 @@ namespace WinVWInsideSdkIF_pelvilia
             {
                 return -1;
             }
-            if (RegionTypeInfo[region].regionType == 0)
+            if (RegionTypeInfo[region].regionType == (int)RegionType.parentRegion)
             {
                 return -1;
             }
@@ -1511,7 +1511,7 @@ namespace WinVWInsideSdkIF_pelvilia
                     continue;
                 }
                 // Region type 1 marks a child; a region is never counted as its own child.
-                if (RegionTypeInfo[i].regionType == 1 &&
+                if (RegionTypeInfo[i].regionType == (int)RegionType.childRegion &&
                     RegionTypeInfo[i].parentRegionID == parentRegion)
                 {
                     childCount++;
@@ -1541,7 +1541,7 @@ namespace WinVWInsideSdkIF_pelvilia
                 {
                     continue;
                 }
-                if (RegionTypeInfo[i].regionType == 1 &&
+                if (RegionTypeInfo[i].regionType == (int)RegionType.childRegion &&
                     RegionTypeInfo[i].parentRegionID == parentRegion)
                 {
                     childRegionIDList.Add(i);
@@ -1571,7 +1571,7 @@ namespace WinVWInsideSdkIF_pelvilia
                 {
                     continue;
                 }
-                if (RegionTypeInfo[i].regionType == 1 &&
+                if (RegionTypeInfo[i].regionType == (int)RegionType.childRegion &&
                     RegionTypeInfo[i].parentRegionID == parentRegion)
                 {
                     childRegionNameList.Add(vwRegionName[i]);
@@ -2394,7 +2394,7 @@ namespace WinVWInsideSdkIF_pelvilia
                 return status;
             }
 
-            status = SollavikVWAPI.syncVWCfg(serverName, null, 2);
+            status = SollavikVWAPI.syncVWCfg(serverName, null, VW_CONST.VW_CFG_SYNC_TYPE_DEVICE);
             if (status != 0)
             {
                 return status;
@@ -2991,18 +2991,18 @@ namespace WinVWInsideSdkIF_pelvilia
         *************************************************/
         public int getNumVPort()
         {
-            int numLogicPort = 0;
+            int numVPort = 0;
 
             for (int lIndx = 0; lIndx < device.boxList.Count; lIndx++)
             {
                 for (int pIndx = 0; pIndx < device.boxList[lIndx].portList.Count; pIndx++)
                 {
                     // Counts physical ports, ignoring splits.
-                    numLogicPort++;
+                    numVPort++;
                 }
             }
 
-            return numLogicPort;
+            return numVPort;
         }
         /*************************************************
         Function: checkPortSplit
